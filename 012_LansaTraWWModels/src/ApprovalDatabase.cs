@@ -1,0 +1,15 @@
+using System.ComponentModel.DataAnnotations;
+using Sage.CA.SBS.ERP.Sage300.Common.Models;
+using Resource = LansaTra.WW.Resources;
+
+namespace LansaTra.WW.Models
+{
+    public class ApprovalDatabase : ModelBase
+    {
+        public ApprovalDatabase()
+        {
+        }
+
+        public PaymentBatch Batch { get; set; }
+    }
+}
