@@ -57,8 +57,7 @@ namespace LansaTra.AccpacAPI
             try
             {
                 // Login into the Accpac ERP databases
-                Session = (AccpacSession)Activator.CreateInstance(Marshal.GetTypeFromCLSID(
-                    new Guid("B3B13604-A675-11D2-9B95-00104B71EB3F")));
+                Session = new AccpacSession();
 
                 Session.Init("", "XX", "XX9999", "56A");
 
@@ -122,17 +121,17 @@ namespace LansaTra.AccpacAPI
                 if (_companyDbLink != null)
                 {
                     _companyDbLink.Close();
-                    Marshal.FinalReleaseComObject(_companyDbLink);
+                    if (Marshal.IsComObject(_companyDbLink)) Marshal.FinalReleaseComObject(_companyDbLink);
                     _companyDbLink = null;
                 }
                 if (_systemDbLink != null)
                 {
                     _systemDbLink.Close();
-                    Marshal.FinalReleaseComObject(_systemDbLink);
+                    if (Marshal.IsComObject(_systemDbLink)) Marshal.FinalReleaseComObject(_systemDbLink);
                     _systemDbLink = null;
                 }
                 Session.Close();
-                Marshal.FinalReleaseComObject(Session);
+                if (Marshal.IsComObject(Session)) Marshal.FinalReleaseComObject(Session);
             }
             Session = null;
 

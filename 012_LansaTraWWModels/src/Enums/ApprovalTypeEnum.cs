@@ -1,6 +1,6 @@
 /*
- * Lists the approval types with SharedResx labels; Strict is 0, so a WorkflowSettings whose
- * ApprovalType was never set reads as Strict.
+ * Lists the approval types with SharedResx labels; Sequential1 is 0, so a WorkflowSettings whose
+ * ApprovalType was never set reads as Sequential1.
  */
 using Sage.CA.SBS.ERP.Sage300.Common.Models;
 using LansaTra.WW.Resources;
@@ -10,15 +10,15 @@ namespace LansaTra.WW.Models.Enums
     public enum ApprovalTypeEnum
     {
         [EnumValue("ApprovalType_Strict", typeof(SharedResx))]
-        Strict = 0,
+        Sequential1 = 0,
 
         [EnumValue("ApprovalType_Relaxed", typeof(SharedResx))]
-        Relaxed = 1,
+        Sequential2 = 1,
 
         [EnumValue("ApprovalType_Simplified", typeof(SharedResx))]
-        Simplified = 2,
+        Sequential3 = 2,
 
         [EnumValue("ApprovalType_Basic", typeof(SharedResx))]
-        Basic = 3
+        Parallel = 3
     }
 }

@@ -113,14 +113,14 @@ namespace LansaTra.WW.BusinessRepository
                         {
                             switch (entry.PaymentType)
                             {
-                                case Models.Enums.APPaymentRemitType.Invoices:
+                                case Models.Enums.APPaymentRemitType.Payment:
                                     entry.PaymentDetails = db.GetPaymentDetails(company, batch, entry);
                                     break;
 
-                                case Models.Enums.APPaymentRemitType.Misc:
+                                case Models.Enums.APPaymentRemitType.MiscPayment:
                                     entry.MiscPaymentDetails = db.GetMiscPaymentDetails(company, batch, entry);
                                     break;
-                                case Models.Enums.APPaymentRemitType.PrepaymentAccount:
+                                case Models.Enums.APPaymentRemitType.Prepayment:
                                     // No supporting records for prepayment account entries
                                     break;
                                 default:

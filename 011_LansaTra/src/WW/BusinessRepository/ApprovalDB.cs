@@ -791,13 +791,13 @@ namespace LansaTra.WW.BusinessRepository
             {
                 switch (_settings.Orgs[batch.OrgId].ApprovalDefault)
                 {
-                    case DefaultApprovalStatus.Approve:
+                    case DefaultApprovalStatus.Approved:
                         cmd.CommandText = string.Format("UPDATE [APTCR] SET [AUSER{0}]='', [APPROVED{0}]=1",i);
                         break;
-                    case DefaultApprovalStatus.Pend:
+                    case DefaultApprovalStatus.NotApproved:
                         cmd.CommandText = string.Format("UPDATE [APTCR] SET [AUSER{0}]='', [APPROVED{0}]=0", i);
                         break;
-                    case DefaultApprovalStatus.AccordingToAmount:
+                    case DefaultApprovalStatus.BasedOnAmount:
                         cmd.CommandText = string.Format("UPDATE [APTCR] SET [AUSER{0}]='', [APPROVED{0}]=(CASE WHEN [AMTRMITHC]<={1} THEN 1 ELSE 0 END)",
                             i, _settings.Orgs[batch.OrgId].ApprovalAmount);
                         break;
@@ -1062,7 +1062,7 @@ namespace LansaTra.WW.BusinessRepository
                 {
                     session.Errors.Get(i, out string sErrorText, out AccpacCOMAPI.tagErrorPriority enumPriority, 
                         out string sClass1, out string sClass2, out string sClassId, out int iCode);
-                    var e = new EntityError { Message = sErrorText, Priority = enumPriority };
+                    var e = new EntityError { Message = sErrorText, Priority = enumPriority == AccpacCOMAPI.tagErrorPriority.ERRPRI_WARNING ? Priority.Warning : enumPriority == AccpacCOMAPI.tagErrorPriority.ERRPRI_MESSAGE ? Priority.Info : Priority.Error };
                     errs.Add(e);
                 }
                 session.Errors.Clear();

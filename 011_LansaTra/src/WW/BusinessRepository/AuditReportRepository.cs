@@ -390,11 +390,11 @@ namespace LansaTra.WW.BusinessRepository
             // with a leading " OR " and the parentheses are never empty even when no type is
             // checked.
             string typeFilter = "(BATCHTYPE=9999)";
-            if (model.IncludeTypeEntered) { typeFilter += string.Format(" OR (BATCHTYPE={0})", (short)ApartmentBatchType.Entered); }
-            if (model.IncludeTypeImported) { typeFilter += string.Format(" OR (BATCHTYPE={0})", (short)ApartmentBatchType.Imported); }
-            if (model.IncludeTypeGenerated) { typeFilter += string.Format(" OR (BATCHTYPE={0})", (short)ApartmentBatchType.Generated); }
-            if (model.IncludeTypeSystem) { typeFilter += string.Format(" OR (BATCHTYPE={0})", (short)ApartmentBatchType.System); }
-            if (model.IncludeTypeExternal) { typeFilter += string.Format(" OR (BATCHTYPE={0})", (short)ApartmentBatchType.External); }
+            if (model.IncludeTypeEntered) { typeFilter += string.Format(" OR (BATCHTYPE={0})", (short)APPaymentBatchType.Entered); }
+            if (model.IncludeTypeImported) { typeFilter += string.Format(" OR (BATCHTYPE={0})", (short)APPaymentBatchType.Imported); }
+            if (model.IncludeTypeGenerated) { typeFilter += string.Format(" OR (BATCHTYPE={0})", (short)APPaymentBatchType.Generated); }
+            if (model.IncludeTypeSystem) { typeFilter += string.Format(" OR (BATCHTYPE={0})", (short)APPaymentBatchType.System); }
+            if (model.IncludeTypeExternal) { typeFilter += string.Format(" OR (BATCHTYPE={0})", (short)APPaymentBatchType.External); }
 
             filter += string.Format(" AND ({0})", typeFilter);
 
@@ -402,10 +402,10 @@ namespace LansaTra.WW.BusinessRepository
 
             // Both Open and Open-and-Approved add the same Open status term. The filter itself
             // does not tell the two apart; only the parameters list shows them separately.
-            if (model.IncludeStatusOpen || model.IncludeStatusOpenAndApproved) { statusFilter += string.Format(" OR (BATCHSTAT={0})", (short)ApartmentBatchStatus.Open); }
-            if (model.IncludeStatusReadyToPost) { statusFilter += string.Format(" OR (BATCHSTAT={0})", (short)ApartmentBatchStatus.ReadyToPost); }
-            if (model.IncludeStatusPosted) { statusFilter += string.Format(" OR (BATCHSTAT={0})", (short)ApartmentBatchStatus.Posted); }
-            if (model.IncludeStatusInProgress) { statusFilter += string.Format(" OR (BATCHSTAT={0})", (short)ApartmentBatchStatus.InProgress); }
+            if (model.IncludeStatusOpen || model.IncludeStatusOpenAndApproved) { statusFilter += string.Format(" OR (BATCHSTAT={0})", (short)APPaymentBatchStatus.Open); }
+            if (model.IncludeStatusReadyToPost) { statusFilter += string.Format(" OR (BATCHSTAT={0})", (short)APPaymentBatchStatus.ReadyToPost); }
+            if (model.IncludeStatusPosted) { statusFilter += string.Format(" OR (BATCHSTAT={0})", (short)APPaymentBatchStatus.Posted); }
+            if (model.IncludeStatusInProgress) { statusFilter += string.Format(" OR (BATCHSTAT={0})", (short)APPaymentBatchStatus.InProgress); }
 
             filter += string.Format(" AND ({0})", statusFilter);
 
@@ -485,10 +485,10 @@ namespace LansaTra.WW.BusinessRepository
                         string approvalTypeDesc;
                         switch (batch.dbBatch.ApprovalType)
                         {
-                            case ApprovalTypeEnum.Simplified: approvalTypeDesc = SharedResx.ApprovalTypeDescription_Simplified; break;
-                            case ApprovalTypeEnum.Strict: approvalTypeDesc = SharedResx.ApprovalTypeDescription_Strict; break;
-                            case ApprovalTypeEnum.Relaxed: approvalTypeDesc = SharedResx.ApprovalTypeDescription_Relaxed; break;
-                            case ApprovalTypeEnum.Basic: approvalTypeDesc = SharedResx.ApprovalTypeDescription_Basic; break;
+                            case ApprovalTypeEnum.Sequential3: approvalTypeDesc = SharedResx.ApprovalTypeDescription_Simplified; break;
+                            case ApprovalTypeEnum.Sequential1: approvalTypeDesc = SharedResx.ApprovalTypeDescription_Strict; break;
+                            case ApprovalTypeEnum.Sequential2: approvalTypeDesc = SharedResx.ApprovalTypeDescription_Relaxed; break;
+                            case ApprovalTypeEnum.Parallel: approvalTypeDesc = SharedResx.ApprovalTypeDescription_Basic; break;
                             // Any approval type not listed prints a fixed text instead of failing.
                             default: approvalTypeDesc = "UNKNOWN APPROVAL TYPE"; break;
                         }
@@ -1020,11 +1020,11 @@ namespace LansaTra.WW.BusinessRepository
         {
             string s = string.Empty;
 
-            if (model.IncludeTypeEntered) { if (s != string.Empty) { s += ", "; } s += getBatchTypeString((short)ApartmentBatchType.Entered); }
-            if (model.IncludeTypeImported) { if (s != string.Empty) { s += ", "; } s += getBatchTypeString((short)ApartmentBatchType.Imported); }
-            if (model.IncludeTypeGenerated) { if (s != string.Empty) { s += ", "; } s += getBatchTypeString((short)ApartmentBatchType.Generated); }
-            if (model.IncludeTypeSystem) { if (s != string.Empty) { s += ", "; } s += getBatchTypeString((short)ApartmentBatchType.System); }
-            if (model.IncludeTypeExternal) { if (s != string.Empty) { s += ", "; } s += getBatchTypeString((short)ApartmentBatchType.External); }
+            if (model.IncludeTypeEntered) { if (s != string.Empty) { s += ", "; } s += getBatchTypeString((short)APPaymentBatchType.Entered); }
+            if (model.IncludeTypeImported) { if (s != string.Empty) { s += ", "; } s += getBatchTypeString((short)APPaymentBatchType.Imported); }
+            if (model.IncludeTypeGenerated) { if (s != string.Empty) { s += ", "; } s += getBatchTypeString((short)APPaymentBatchType.Generated); }
+            if (model.IncludeTypeSystem) { if (s != string.Empty) { s += ", "; } s += getBatchTypeString((short)APPaymentBatchType.System); }
+            if (model.IncludeTypeExternal) { if (s != string.Empty) { s += ", "; } s += getBatchTypeString((short)APPaymentBatchType.External); }
 
             if (s == string.Empty) { s = "    "; }
 
@@ -1041,11 +1041,11 @@ namespace LansaTra.WW.BusinessRepository
         {
             switch (batchType)
             {
-                case (short)ApartmentBatchType.Entered: return AuditReportResx.Entered;
-                case (short)ApartmentBatchType.External: return AuditReportResx.External;
-                case (short)ApartmentBatchType.Generated: return AuditReportResx.Generated;
-                case (short)ApartmentBatchType.Imported: return AuditReportResx.Imported;
-                case (short)ApartmentBatchType.System: return AuditReportResx.System;
+                case (short)APPaymentBatchType.Entered: return AuditReportResx.Entered;
+                case (short)APPaymentBatchType.External: return AuditReportResx.External;
+                case (short)APPaymentBatchType.Generated: return AuditReportResx.Generated;
+                case (short)APPaymentBatchType.Imported: return AuditReportResx.Imported;
+                case (short)APPaymentBatchType.System: return AuditReportResx.System;
                 default: return "UNKNOWN";
             }
         }
@@ -1058,11 +1058,11 @@ namespace LansaTra.WW.BusinessRepository
         {
             string s = string.Empty;
 
-            if (model.IncludeStatusOpen) { if (s != string.Empty) { s += ", "; } s += getBatchStatusString((short)ApartmentBatchStatus.Open); }
+            if (model.IncludeStatusOpen) { if (s != string.Empty) { s += ", "; } s += getBatchStatusString((short)APPaymentBatchStatus.Open); }
             if (model.IncludeStatusOpenAndApproved) { if (s != string.Empty) { s += ", "; } s += AuditReportResx.OpenAndApproved; }
-            if (model.IncludeStatusReadyToPost) { if (s != string.Empty) { s += ", "; } s += getBatchStatusString((short)ApartmentBatchStatus.ReadyToPost); }
-            if (model.IncludeStatusPosted) { if (s != string.Empty) { s += ", "; } s += getBatchStatusString((short)ApartmentBatchStatus.Posted); }
-            if (model.IncludeStatusInProgress) { if (s != string.Empty) { s += ", "; } s += getBatchStatusString((short)ApartmentBatchStatus.InProgress); }
+            if (model.IncludeStatusReadyToPost) { if (s != string.Empty) { s += ", "; } s += getBatchStatusString((short)APPaymentBatchStatus.ReadyToPost); }
+            if (model.IncludeStatusPosted) { if (s != string.Empty) { s += ", "; } s += getBatchStatusString((short)APPaymentBatchStatus.Posted); }
+            if (model.IncludeStatusInProgress) { if (s != string.Empty) { s += ", "; } s += getBatchStatusString((short)APPaymentBatchStatus.InProgress); }
 
             if (s == string.Empty) { s = "    "; }
 
@@ -1078,10 +1078,10 @@ namespace LansaTra.WW.BusinessRepository
         {
             switch (batchStatus)
             {
-                case (short)ApartmentBatchStatus.InProgress: return AuditReportResx.InProgress;
-                case (short)ApartmentBatchStatus.Open: return AuditReportResx.Open;
-                case (short)ApartmentBatchStatus.Posted: return AuditReportResx.Posted;
-                case (short)ApartmentBatchStatus.ReadyToPost: return AuditReportResx.ReadyToPost;
+                case (short)APPaymentBatchStatus.InProgress: return AuditReportResx.InProgress;
+                case (short)APPaymentBatchStatus.Open: return AuditReportResx.Open;
+                case (short)APPaymentBatchStatus.Posted: return AuditReportResx.Posted;
+                case (short)APPaymentBatchStatus.ReadyToPost: return AuditReportResx.ReadyToPost;
                 default: return "UNKNOWN";
             }
         }

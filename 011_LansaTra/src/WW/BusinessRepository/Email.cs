@@ -10,7 +10,6 @@ using System.Linq;
 using System.Text;
 using LansaTra.AccpacAPI;
 using LansaTra.WW.BusinessRepository;
-using LansaTra.WW.Interfaces.Views;
 using LansaTra.WW.Models;
 using LansaTra.WW.Resources;
 using LansaTra.WW.Resources.Forms;
@@ -106,12 +105,12 @@ namespace LansaTra.WW.BusinessRepository
             List<EmailRecipient> recipients = new List<EmailRecipient>();
             switch (batch.ApprovalType)
             {
-                case Models.Enums.ApprovalTypeEnum.Auto:
-                case Models.Enums.ApprovalTypeEnum.Manual:
-                case Models.Enums.ApprovalTypeEnum.Urgent:
+                case Models.Enums.ApprovalTypeEnum.Sequential1:
+                case Models.Enums.ApprovalTypeEnum.Sequential2:
+                case Models.Enums.ApprovalTypeEnum.Sequential3:
                     recipients = GetEmailRecipientsFromApprovers(settings, batch, batch.UserApprovalLevel + 1);
                     break;
-                case Models.Enums.ApprovalTypeEnum.Manager:
+                case Models.Enums.ApprovalTypeEnum.Parallel:
                     recipients = GetEmailRecipientsFromApprovers(settings, batch, 1);
                     break;
                 default:

@@ -425,13 +425,13 @@ namespace LansaTra.WW.BusinessRepository
             {
                 case "100045":
                 case "100056":
-                    return DocMgmtEnum.DocStar_IDM;
+                    return DocMgmtEnum.OrchidDML;
                 case "100046":
                 case "100057":
-                    return DocMgmtEnum.DocuWare;
+                    return DocMgmtEnum.DocLink;
                 case "100048":
                 case "100058":
-                    return DocMgmtEnum.OpenText_Core;
+                    return DocMgmtEnum.DocStar;
                 default:
                     return DocMgmtEnum.None;
             }
@@ -636,7 +636,7 @@ namespace LansaTra.WW.BusinessRepository
             {
             }
 
-            return ApprovalTypeEnum.Approval_Type_Staged; // Default value
+            return ApprovalTypeEnum.Sequential1; // Default value
         }
 
         private static int GetApprovalLevels(IniFile iniFile, string section)

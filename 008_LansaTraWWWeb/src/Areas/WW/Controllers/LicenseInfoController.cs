@@ -23,7 +23,7 @@ namespace LansaTra.WW.Web.Areas.WW.Controllers
         /// LicenseInfo controller constructor
         /// </summary>
         /// <param name="container"></param>
-        public LicenseInfoController(IUnityContainer container) : base(container, "XLLicenseInfo") { }
+        public LicenseInfoController(IUnityContainer container) : base(container, "WWLicenseInfo") { }
 
         protected override void Initialize(RequestContext requestContext)
         {
