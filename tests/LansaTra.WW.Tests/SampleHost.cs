@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using Microsoft.Practices.Unity;
+using Sage.CA.SBS.ERP.Sage300.Common.Interfaces.Landlord;
+using Sage.CA.SBS.ERP.Sage300.Common.Models;
+
+// The stand-ins read the sample data folder that one process-wide variable names: tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace LansaTra.WW.Tests
+{
+    /// <summary>
+    /// Test helper: a fresh copy of the sample shared data (stubs/data) that the stand-ins read, a container
+    /// with the module's bootstrap registrations, and the context of a signed-on sample user.
+    /// </summary>
+    public sealed class SampleHost : IDisposable
+    {
+        public const string Admin = "11111111-1111-1111-1111-111111111111";
+        public const string Submitter = "22222222-2222-2222-2222-222222222222";
+        public const string Approver1 = "33333333-3333-3333-3333-333333333333";
+        public const string Approver2 = "44444444-4444-4444-4444-444444444444";
+
+        public SampleHost()
+        {
+            DataFolder = Path.Combine(Path.GetTempPath(), "ww-tests-" + Guid.NewGuid().ToString("N"));
+            Copy(Path.Combine(ProjectRoot, "stubs", "data"), DataFolder);
+            Environment.SetEnvironmentVariable("SAGE300_SHARED_DATA", DataFolder);
+            Container = new UnityContainer();
+            Container.RegisterType<ILandlordRepository, LandlordRepository>();
+            new Services.WWBootstrapper().Execute(Container);
+            new Web.WWWebBootstrapper().Execute(Container);
+        }
+
+        public static string ProjectRoot
+        {
+            get
+            {
+                var dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!Directory.Exists(Path.Combine(dir, "stubs", "data")))
+                    dir = Path.GetDirectoryName(dir);
+                return dir;
+            }
+        }
+
+        public string DataFolder { get; private set; }
+        public IUnityContainer Container { get; private set; }
+
+        public Context Context(string session)
+        {
+            var context = Sage.CA.SBS.ERP.Sage300.Common.Models.Context.FromSession("sample", session, Container, DataFolder);
+            // Each test's settings cache entry stands apart from the others'.
+            context.ContextToken = Guid.NewGuid();
+            return context;
+        }
+
+        private static void Copy(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (var file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (var dir in Directory.GetDirectories(from))
+                Copy(dir, Path.Combine(to, Path.GetFileName(dir)));
+        }
+
+        public void Dispose()
+        {
+            Container.Dispose();
+            Directory.Delete(DataFolder, true);
+        }
+    }
+}
