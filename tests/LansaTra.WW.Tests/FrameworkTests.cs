@@ -52,7 +52,7 @@ namespace LansaTra.WW.Tests
         }
 
         [Fact]
-        public void SubmitterEmailPreferenceIsSavedReadBackAndCleared()
+        public void SubmitterEmailPreferenceIsSavedReadBackAndClearedToTheUsersOwn()
         {
             using (var host = new SampleHost())
             {
@@ -63,7 +63,7 @@ namespace LansaTra.WW.Tests
                 using (var repository = SubmitBatchRepository(host, SampleHost.Submitter))
                 {
                     Assert.True(repository.ClearUserPreferences());
-                    Assert.NotEqual("payables@sample.test", repository.GetUserPreferences().SubmitterEmail);
+                    Assert.Equal("jsmith@sample.test", repository.GetUserPreferences().SubmitterEmail);
                 }
             }
         }

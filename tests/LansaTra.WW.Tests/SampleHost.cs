@@ -23,7 +23,8 @@ namespace LansaTra.WW.Tests
         public SampleHost()
         {
             DataFolder = Path.Combine(Path.GetTempPath(), "ww-tests-" + Guid.NewGuid().ToString("N"));
-            Copy(Path.Combine(ProjectRoot, "stubs", "data"), DataFolder);
+            // cp -a keeps the data's COMPANY link to Company: the folder of either spelling, as on Windows.
+            System.Diagnostics.Process.Start("cp", string.Format("-a \"{0}\" \"{1}\"", Path.Combine(ProjectRoot, "stubs", "data"), DataFolder)).WaitForExit();
             Environment.SetEnvironmentVariable("SAGE300_SHARED_DATA", DataFolder);
             Container = new UnityContainer();
             Container.RegisterType<ILandlordRepository, LandlordRepository>();
@@ -53,13 +54,11 @@ namespace LansaTra.WW.Tests
             return context;
         }
 
-        private static void Copy(string from, string to)
+        /// <summary>A value encrypted as the product INI keeps it, by the module's own ModSecurity.</summary>
+        public static string Encrypt(string value)
         {
-            Directory.CreateDirectory(to);
-            foreach (var file in Directory.GetFiles(from))
-                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-            foreach (var dir in Directory.GetDirectories(from))
-                Copy(dir, Path.Combine(to, Path.GetFileName(dir)));
+            var security = typeof(LansaTra.AccpacAPI.Encode).Assembly.GetType("LansaTra.AccpacAPI.ModSecurity");
+            return (string)security.GetMethod("Encrypt").Invoke(null, new object[] { value });
         }
 
         public void Dispose()
