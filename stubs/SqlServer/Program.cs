@@ -100,6 +100,7 @@ namespace SqlServerStandIn
         private SqliteConnection _db;
         private SqliteTransaction _transaction;
         private long _transactionId;
+        private readonly Dictionary<string, Dictionary<string, string>> _declared = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
 
         public void Dispose()
         {
@@ -199,7 +200,9 @@ namespace SqlServerStandIn
                     {
                         if (reader.FieldCount > 0)
                         {
-                            var columns = Enumerable.Range(0, reader.FieldCount).Select(i => Describe(reader.GetName(i), reader.GetDataTypeName(i))).ToList();
+                            var schema = reader.GetSchemaTable();
+                            var columns = Enumerable.Range(0, reader.FieldCount).Select(i => Describe(reader.GetName(i),
+                                Declared(schema.Rows[i]["BaseTableName"] as string, schema.Rows[i]["BaseColumnName"] as string) ?? reader.GetDataTypeName(i))).ToList();
                             var rows = new List<object[]>();
                             while (reader.Read())
                                 rows.Add(Enumerable.Range(0, columns.Count).Select(i => FromSqlite(reader.IsDBNull(i) ? null : reader.GetValue(i), columns[i])).ToArray());
@@ -229,6 +232,22 @@ namespace SqlServerStandIn
                 reply.Error(50000, e.Message);
                 reply.Done(inProcedure ? (byte)0xFE : (byte)0xFD, TokenWriter.DoneError, 0, 0);
             }
+        }
+
+        /// <summary>A table column's declared type with its size, as the schema wrote it (null for an expression).</summary>
+        private string Declared(string table, string column)
+        {
+            if (string.IsNullOrEmpty(table) || string.IsNullOrEmpty(column)) return null;
+            if (!_declared.TryGetValue(table, out var columns))
+            {
+                columns = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                using var pragma = _db.CreateCommand();
+                pragma.CommandText = $"PRAGMA table_info([{table}])";
+                using var info = pragma.ExecuteReader();
+                while (info.Read()) columns[info.GetString(1)] = info.GetString(2);
+                _declared[table] = columns;
+            }
+            return columns.TryGetValue(column, out var type) ? type : null;
         }
 
         private static object ToSqlite(object value)

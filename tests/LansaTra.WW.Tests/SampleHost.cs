@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlClient;
 using System.IO;
 using Microsoft.Practices.Unity;
 using Sage.CA.SBS.ERP.Sage300.Common.Interfaces.Landlord;
@@ -30,6 +31,28 @@ namespace LansaTra.WW.Tests
             Container.RegisterType<ILandlordRepository, LandlordRepository>();
             new Services.WWBootstrapper().Execute(Container);
             new Web.WWWebBootstrapper().Execute(Container);
+            using (var db = ApprovalDatabase())
+                Sql(db, "DELETE FROM [APBTA]; DELETE FROM [APTCR]; DELETE FROM [APTCP]; DELETE FROM [APTCN]; DELETE FROM [CSCOM]; UPDATE [PARAMS] SET [VALUE]='4'");
+        }
+
+        /// <summary>A connection to the approval database of the sample INI, on the SQL Server stand-in that test.sh starts.</summary>
+        public static SqlConnection ApprovalDatabase()
+        {
+            var connection = new SqlConnection("Data Source=127.0.0.1,14330;Initial Catalog=WWAPPROVAL;User ID=ww;Password=sample");
+            connection.Open();
+            return connection;
+        }
+
+        /// <summary>Runs SQL with parameters given as name, value pairs.</summary>
+        public static object Sql(SqlConnection db, string sql, params object[] parameters)
+        {
+            using (var command = db.CreateCommand())
+            {
+                command.CommandText = sql;
+                for (var i = 0; i < parameters.Length; i += 2)
+                    command.Parameters.AddWithValue((string)parameters[i], parameters[i + 1]);
+                return command.ExecuteScalar();
+            }
         }
 
         public static string ProjectRoot
