@@ -4,13 +4,18 @@
 set -uo pipefail
 cd "$(dirname "$0")"
 dotnet build LansaTra.WW.sln -nologo -v q -clp:ErrorsOnly || exit 1
-# The stand-in servers the tests reach: SQL Server on 127.0.0.1:14330 (the sample INI's approval database).
+# The stand-in servers the tests reach, on the ports of the sample INI: SQL Server (14330), SMTP (2525).
 work=$(mktemp -d)
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServerStandIn.dll --port 14330 --data "$work/sqlserver" \
   --schema 011_LansaTra/src/Database/ApprovalDatabase.sql > "$work/sqlserver.log" 2>&1 &
 servers=$!
+dotnet stubs/Smtp/bin/Debug/net10.0/SmtpStandIn.dll --port 2525 --mail "$work/mail" > "$work/smtp.log" 2>&1 &
+servers="$servers $!"
 trap 'kill $servers 2>/dev/null; rm -rf "$work"' EXIT
-for i in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/14330) 2>/dev/null && break; sleep 0.1; done
+for port in 14330 2525; do
+  for i in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null && break; sleep 0.1; done
+done
+export WW_MAIL_FOLDER="$work/mail"
 runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 out=$(mktemp)
 MONO_IOMAP=all mono "$runner" tests/LansaTra.WW.Tests/bin/Debug/net48/LansaTra.WW.Tests.dll -noshadow "$@" | tee "$out"

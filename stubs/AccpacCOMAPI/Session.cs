@@ -18,6 +18,7 @@ namespace AccpacCOMAPI
 
         public bool IsOpened { get; private set; }
         public string CompanyID { get; private set; }
+        public string UserID { get; private set; }
         public AccpacErrors Errors { get; private set; }
 
         public AccpacSession()
@@ -41,6 +42,7 @@ namespace AccpacCOMAPI
             if (!Directory.Exists(Path.Combine(SampleData.Root, "Company", companyId.Trim())))
                 throw Errors.Raise("Company " + companyId + " does not exist.");
             CompanyID = companyId.Trim();
+            UserID = user[0];
             IsOpened = true;
         }
 
@@ -97,7 +99,7 @@ namespace AccpacCOMAPI
 
         public void OpenView(string viewId, out AccpacView view)
         {
-            view = new AccpacView(_session, new ViewCursor(_session.CompanyID, ViewDefinition.Get(viewId)));
+            view = new AccpacView(_session, new ViewCursor(_session.CompanyID, _session.UserID, ViewDefinition.Get(viewId)));
         }
 
         public AccpacActiveApp GetActiveApp()

@@ -1,5 +1,10 @@
 using System;
 using System.Data.SqlClient;
+using System.Linq;
+using System.Reflection;
+using System.Web;
+using System.Web.Mvc;
+using System.Web.Routing;
 using System.IO;
 using Microsoft.Practices.Unity;
 using Sage.CA.SBS.ERP.Sage300.Common.Interfaces.Landlord;
@@ -27,6 +32,9 @@ namespace LansaTra.WW.Tests
             // cp -a keeps the data's COMPANY link to Company: the folder of either spelling, as on Windows.
             System.Diagnostics.Process.Start("cp", string.Format("-a \"{0}\" \"{1}\"", Path.Combine(ProjectRoot, "stubs", "data"), DataFolder)).WaitForExit();
             Environment.SetEnvironmentVariable("SAGE300_SHARED_DATA", DataFolder);
+            Environment.SetEnvironmentVariable("WW_APPROVAL_DATABASE", ConnectionString);
+            foreach (var mail in Directory.GetFiles(MailFolder))
+                File.Delete(mail);
             Container = new UnityContainer();
             Container.RegisterType<ILandlordRepository, LandlordRepository>();
             new Services.WWBootstrapper().Execute(Container);
@@ -35,10 +43,50 @@ namespace LansaTra.WW.Tests
                 Sql(db, "DELETE FROM [APBTA]; DELETE FROM [APTCR]; DELETE FROM [APTCP]; DELETE FROM [APTCN]; DELETE FROM [CSCOM]; UPDATE [PARAMS] SET [VALUE]='4'");
         }
 
+        private const string ConnectionString = "Data Source=127.0.0.1,14330;Initial Catalog=WWAPPROVAL;User ID=ww;Password=sample";
+
+        /// <summary>The folder the SMTP stand-in that test.sh starts writes each message to.</summary>
+        public static string MailFolder
+        {
+            get { return Environment.GetEnvironmentVariable("WW_MAIL_FOLDER"); }
+        }
+
+        /// <summary>The messages sent so far, each as its recipients' envelope lines and its text.</summary>
+        public static string[] Mails()
+        {
+            return Directory.GetFiles(MailFolder).OrderBy(f => f).Select(File.ReadAllText).ToArray();
+        }
+
+        /// <summary>A screen's controller as the host resolves it ("WW" + name), started for a session's request.</summary>
+        public TController Controller<TController>(string name, string session) where TController : Controller
+        {
+            var controller = (TController)Container.Resolve<IController>("WW" + name);
+            var route = new RouteData();
+            route.Values["tenantAlias"] = "sample";
+            route.Values["session"] = session;
+            typeof(Controller).GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(controller, new object[] { new RequestContext(new Request(DataFolder), route) });
+            return controller;
+        }
+
+        private class Request : HttpContextBase
+        {
+            private readonly Server _server;
+            public Request(string sitePath) { _server = new Server(sitePath); }
+            public override HttpServerUtilityBase Server { get { return _server; } }
+        }
+
+        private class Server : HttpServerUtilityBase
+        {
+            private readonly string _sitePath;
+            public Server(string sitePath) { _sitePath = sitePath; }
+            public override string MapPath(string path) { return Path.Combine(_sitePath, path.TrimStart('~', '/')); }
+        }
+
         /// <summary>A connection to the approval database of the sample INI, on the SQL Server stand-in that test.sh starts.</summary>
         public static SqlConnection ApprovalDatabase()
         {
-            var connection = new SqlConnection("Data Source=127.0.0.1,14330;Initial Catalog=WWAPPROVAL;User ID=ww;Password=sample");
+            var connection = new SqlConnection(ConnectionString);
             connection.Open();
             return connection;
         }

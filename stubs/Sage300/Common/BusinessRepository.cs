@@ -164,7 +164,7 @@ namespace Sage.CA.SBS.ERP.Sage300.Common.BusinessRepository
         /// <summary>Opens a view: WW0990 is the approval view, the others read their company table.</summary>
         public static IBusinessEntity Open(string viewId, Context context)
         {
-            var cursor = new ViewCursor(context.Company, ViewDefinition.Get(viewId));
+            var cursor = new ViewCursor(context.Company, context.ApplicationUserId, ViewDefinition.Get(viewId));
             return cursor.Definition.ViewId == "WW0990" ? new ApprovalView(cursor, context) : new BusinessEntity(cursor, context);
         }
 

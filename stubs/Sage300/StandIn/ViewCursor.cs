@@ -18,14 +18,17 @@ namespace Sage300.StandIn
         private List<JObject> _browsed;
         private int _position;
 
-        public ViewCursor(string company, ViewDefinition definition)
+        public ViewCursor(string company, string user, ViewDefinition definition)
         {
             Company = company;
+            User = user;
             Definition = definition;
             Clear();
         }
 
         public string Company { get; private set; }
+        /// <summary>The signed-on user the view works for.</summary>
+        public string User { get; private set; }
         public ViewDefinition Definition { get; private set; }
         public List<string> Errors = new List<string>();
 

@@ -206,10 +206,11 @@ namespace LansaTra.WW.BusinessRepository
                     CreateBusinessEntities();
                 }
 
-                // Field 1 is set to the short value 1 and field 2 to the batch number before the
-                // submit code is set and Process runs.
+                // Field 1 is set to the short value 1, field 2 to the batch number and field 3 to the
+                // submitter's e-mail before the submit code is set and Process runs.
                 _businessEntity.Fields.FieldByID(1).SetValue((short)1, false);
                 _businessEntity.Fields.FieldByID(2).SetValue(model.BatchNumber, false);
+                _businessEntity.Fields.FieldByID(WWAPRV.IDX_SUBEMAIL).SetValue(model.SubmitterEmail, false);
 
                 // Submit - bulk change to "reviewed" if allowed by settings
                 int intSubmit = 6;
