@@ -31,10 +31,12 @@ namespace LansaTra.WW.Tests
             DataFolder = Path.Combine(Path.GetTempPath(), "ww-tests-" + Guid.NewGuid().ToString("N"));
             // cp -a keeps the data's COMPANY link to Company: the folder of either spelling, as on Windows.
             System.Diagnostics.Process.Start("cp", string.Format("-a \"{0}\" \"{1}\"", Path.Combine(ProjectRoot, "stubs", "data"), DataFolder)).WaitForExit();
+            Directory.CreateDirectory(Path.Combine(DataFolder, "Logs"));
             Environment.SetEnvironmentVariable("SAGE300_SHARED_DATA", DataFolder);
             Environment.SetEnvironmentVariable("WW_APPROVAL_DATABASE", ConnectionString);
             foreach (var mail in Directory.GetFiles(MailFolder))
                 File.Delete(mail);
+            global::Sage300.StandIn.WindowsFonts.Install();
             Container = new UnityContainer();
             Container.RegisterType<ILandlordRepository, LandlordRepository>();
             new Services.WWBootstrapper().Execute(Container);
