@@ -239,13 +239,13 @@ namespace Sage.CA.SBS.ERP.Sage300.Common.Web.HtmlHelperExtension
             return attributes;
         }
 
-        /// <summary>ko attributes as a data-bind value: data_bind as it is, other keys as key: value.</summary>
+        /// <summary>ko attributes as a data-bind value: data_bind binds the value, other keys bind as key: value.</summary>
         private static string Bind(object koAttributes)
         {
             if (koAttributes == null)
                 return null;
             var parts = HtmlHelper.AnonymousObjectToHtmlAttributes(koAttributes)
-                .Select(p => p.Key == "data-bind" ? Convert.ToString(p.Value) : p.Key + ": " + p.Value).ToList();
+                .Select(p => (p.Key == "data-bind" ? "value" : p.Key) + ": " + p.Value).ToList();
             return parts.Count == 0 ? null : string.Join(", ", parts);
         }
 

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Sage300Web.Global" Language="C#" %>
