@@ -1,6 +1,7 @@
 /*
  * Stand-in for the Sage 300 Web UI host's common page script: the address of a screen's action,
- * JSON posts to it, and the message area that shows a UserMessage.
+ * JSON posts to it, the message area that shows a UserMessage, and the sagedatepicker binding of
+ * the date boxes (the date part of the bound value, yyyy-mm-dd).
  */
 var sg = sg || {};
 sg.utls = {
@@ -24,5 +25,18 @@ sg.utls = {
         $.each((userMessage.Errors || []).concat(userMessage.Warnings || []), function (i, e) {
             $("<div/>").addClass(e.Priority <= 1 ? "error" : "warning").text(e.Message).appendTo($messages);
         });
+    }
+};
+
+ko.bindingHandlers.sagedatepicker = {
+    init: function (element, valueAccessor) {
+        $(element).on("change", function () {
+            var value = valueAccessor();
+            if (ko.isWriteableObservable(value)) value(element.value || null);
+        });
+    },
+    update: function (element, valueAccessor) {
+        var value = ko.unwrap(valueAccessor());
+        element.value = value ? String(value).substring(0, 10) : "";
     }
 };

@@ -1,0 +1,3 @@
+/* The Approval Status screen has no JSON action: its batch comes with the page. */
+"use strict";
+var approvalStatusRepository = {};
