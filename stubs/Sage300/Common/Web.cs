@@ -154,7 +154,7 @@ namespace Sage.CA.SBS.ERP.Sage300.Common.Web.HtmlHelperExtension
 
         public static MvcHtmlString ConvertToJsVariableUsingNewtonSoft(this HtmlHelper html, string variableName, object model)
         {
-            return MvcHtmlString.Create(string.Format("<script type=\"text/javascript\">var {0} = {1};</script>", variableName, JsonConvert.SerializeObject(model)));
+            return MvcHtmlString.Create(string.Format("var {0} = {1};", variableName, JsonConvert.SerializeObject(model)));
         }
 
         public static MvcHtmlString SageHeader1Label(this HtmlHelper html, string id, string text)
