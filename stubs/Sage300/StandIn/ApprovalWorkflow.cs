@@ -25,7 +25,7 @@ namespace Sage300.StandIn
         public static void Process(ViewCursor view)
         {
             var company = view.Company.Trim();
-            var number = decimal.Parse((string)view.Get(FieldBatch), CultureInfo.InvariantCulture);
+            var number = decimal.Truncate(decimal.Parse((string)view.Get(FieldBatch), CultureInfo.InvariantCulture));
             switch ((short)view.Get(FieldCommand))
             {
                 case 1: Submit(company, number, (string)view.Get(FieldEmail), (int)view.Get(FieldFlags), view.User); break;
@@ -208,7 +208,7 @@ namespace Sage300.StandIn
                 JObject moved = null;
                 if (intoNewBatch)
                 {
-                    newNumber = batches.Max(b => (decimal)b["CNTBTCH"]) + 1;
+                    newNumber = decimal.Truncate(batches.Max(b => (decimal)b["CNTBTCH"])) + 1;
                     moved = (JObject)batch.DeepClone();
                     moved["CNTBTCH"] = newNumber;
                     moved["BATCHSTAT"] = 1;
