@@ -30,7 +30,6 @@ namespace Sage300.StandIn
         /// <summary>The signed-on user the view works for.</summary>
         public string User { get; private set; }
         public ViewDefinition Definition { get; private set; }
-        public List<string> Errors = new List<string>();
 
         private void Clear()
         {
@@ -70,10 +69,7 @@ namespace Sage300.StandIn
         {
             var row = SampleData.Load(Company, Definition.Table).FirstOrDefault(KeyMatches);
             if (row == null)
-            {
-                Errors.Add(string.Format("Record not found in {0}.", Definition.ViewId));
                 return false;
-            }
             Load(row);
             return true;
         }
