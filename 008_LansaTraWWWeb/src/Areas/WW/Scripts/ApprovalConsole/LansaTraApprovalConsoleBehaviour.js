@@ -34,23 +34,18 @@ var approvalConsoleBehaviour = {
         var selected = approvalConsoleUI.batch;
         approvalConsoleUI.data = answer.Data || { Companies: [] };
         sg.utls.showMessage(answer.UserMessage);
-        var items = $.map(approvalConsoleUI.data.Companies, function (company) {
-            return {
-                text: company.Name, expanded: true,
-                items: $.map(company.PaymentBatches, function (batch) {
-                    return { text: batch.BatchNumber + " - " + batch.Description, orgId: company.OrgId, batchNumber: batch.BatchNumber };
-                })
-            };
+        var $tree = $("<ul/>");
+        $.each(approvalConsoleUI.data.Companies, function (i, company) {
+            var $batches = $("<ul/>");
+            $.each(company.PaymentBatches, function (j, batch) {
+                $("<a href='#'/>").text(batch.BatchNumber + " - " + batch.Description).on("click", function () {
+                    approvalConsoleBehaviour.select(company.OrgId, batch.BatchNumber);
+                    return false;
+                }).appendTo($("<li/>").appendTo($batches));
+            });
+            $("<li/>").text(company.Name).append($batches).appendTo($tree);
         });
-        var tree = $("#treeview").data("kendoTreeView");
-        if (tree) tree.destroy();
-        $("#treeview").empty().kendoTreeView({
-            dataSource: items,
-            select: function (e) {
-                var item = this.dataItem(e.node);
-                if (item.batchNumber) approvalConsoleBehaviour.select(item.orgId, item.batchNumber);
-            }
-        });
+        $("#treeview").empty().append($tree);
         if (selected && approvalConsoleBehaviour.find(selected.orgId, selected.batch.BatchNumber)) {
             approvalConsoleBehaviour.select(selected.orgId, selected.batch.BatchNumber);
         } else {
@@ -100,6 +95,8 @@ var approvalConsoleBehaviour = {
         });
         approvalConsoleBehaviour.table("documentsGrid", [r.DocumentNumber, r.DocumentType, r.Date, r.Description, r.PONumber, r.Amount], docs);
         approvalConsoleBehaviour.table("distGrid", [r.DistributionCode, r.GLAccount, r.AccountDescription, r.Reference, r.Description, r.Amount], dists);
+        $("#docsSection").toggle(docs.length > 0);
+        $("#distSection").toggle(dists.length > 0);
     },
     // The payments as the page shows them: approved or not, and their comments.
     entries: function () {

@@ -13,7 +13,7 @@ var auditReportUI = {
     },
     load: function (answer) {
         if (answer.Data) {
-            ko.mapping.fromJS(answer.Data, auditReportUI.model.Data);
+            ko.mapping.fromJS(answer.Data, {}, auditReportUI.model.Data);
         }
         sg.utls.showMessage(answer.UserMessage);
     }

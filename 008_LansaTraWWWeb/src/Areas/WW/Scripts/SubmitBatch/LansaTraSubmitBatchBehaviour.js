@@ -3,7 +3,7 @@
 var submitBatchBehaviour = {
     init: function () {
         submitBatchUI.init();
-        sg.utls.showMessage(SubmitBatchViewModel.UserMessage);
+        sg.utls.showMessage({ Warnings: SubmitBatchViewModel.Data.Warnings });
         $("#btnGet").attr("title", submitBatchResources.FinderTitle).on("click", submitBatchBehaviour.get);
         $("#txtBatchNumber").on("change", submitBatchBehaviour.get);
         $("#btnSubmit").attr("title", submitBatchResources.SubmitTitle).on("click", submitBatchBehaviour.submit);

@@ -8,7 +8,7 @@ var submitBatchUI = {
     },
     load: function (answer) {
         if (answer.Data) {
-            ko.mapping.fromJS(answer.Data, submitBatchUI.model.Data);
+            ko.mapping.fromJS(answer.Data, {}, submitBatchUI.model.Data);
         }
         sg.utls.showMessage(answer.UserMessage);
     }
