@@ -23,7 +23,7 @@ cp -r 008_LansaTraWWWeb/src/Areas/WW/Views 008_LansaTraWWWeb/src/Areas/WW/Script
 cp -r stubs/Sage300Web/bin/Debug/net48 "$run/site/bin"
 lib=stubs/Sage300Web/node_modules
 cp $lib/jquery/dist/jquery.min.js $lib/knockout/build/output/knockout-latest.js \
-   $lib/knockout-mapping/dist/knockout.mapping.min.js $lib/kendo-ui-core/umd/kendo.ui.core.min.js "$run/site/Scripts/lib/"
+   $lib/knockout-mapping/dist/knockout.mapping.min.js "$run/site/Scripts/lib/"
 [ -d "$run/data" ] || cp -a stubs/data "$run/data"
 
 # LD_LIBRARY_PATH: the native stand-ins, for the assemblies that ASP.NET loads from its shadow copies
