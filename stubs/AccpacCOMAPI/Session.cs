@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Sage 300 COM API (AccpacCOMAPI): a session signed on as a user of the sample data
- * (site/users.txt: id, name, status, account type, language, password, e-mails, phone), its database
- * links, active applications, errors, and views over the sample company tables.
+ * (site/users.txt), its database links, active applications, errors, and views over the sample
+ * company tables.
  */
 using System;
 using System.Collections.Generic;
@@ -14,8 +14,6 @@ namespace AccpacCOMAPI
 {
     public class AccpacSession
     {
-        private string _appId;
-
         public bool IsOpened { get; private set; }
         public string CompanyID { get; private set; }
         public string UserID { get; private set; }
@@ -28,15 +26,12 @@ namespace AccpacCOMAPI
 
         public void Init(string objectHandle, string appId, string programName, string appVersion)
         {
-            _appId = appId;
         }
 
         /// <summary>Signs on: the user must exist, be active and have this password, and the company must exist.</summary>
         public void Open(string userId, string password, string companyId, DateTime sessionDate, int flags, string reserved)
         {
-            var user = File.ReadAllLines(Path.Combine(SampleData.Root, "site", "users.txt"))
-                .Select(l => l.Split('\t'))
-                .FirstOrDefault(f => f[0] == userId.Trim().ToUpperInvariant());
+            var user = SampleData.Users().FirstOrDefault(f => f[0] == userId.Trim().ToUpperInvariant());
             if (user == null || user[2] != "0" || user[5] != password)
                 throw Errors.Raise("Invalid Signon. The user ID or password is not valid.");
             if (!Directory.Exists(Path.Combine(SampleData.Root, "Company", companyId.Trim())))

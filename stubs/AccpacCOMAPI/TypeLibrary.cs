@@ -1,8 +1,8 @@
 /*
  * Stand-in for the Sage 300 COM API. There is no COM here, so this assembly is no interop assembly:
  * the TypeIdentifier attributes on the enums of the module's AccpacCOMAPI.cs, compiled here, bind to
- * this plain attribute of their own namespace, which only records the type library identity, so the
- * enums stay ordinary types that the module and this stand-in share.
+ * this plain attribute of their own namespace, which takes the type library identity and keeps none of
+ * it, so the enums stay ordinary types that the module and this stand-in share.
  */
 using System;
 
@@ -13,11 +13,6 @@ namespace AccpacCOMAPI
     {
         public TypeIdentifierAttribute(string scope, string identifier)
         {
-            Scope = scope;
-            Identifier = identifier;
         }
-
-        public string Scope { get; private set; }
-        public string Identifier { get; private set; }
     }
 }

@@ -64,13 +64,11 @@ namespace SqlServerStandIn
             command.ExecuteNonQuery();
         }
 
-        /// <summary>T-SQL to SQLite: table hints go, a number run into a keyword (=1WHERE) is split, N'' loses its N.</summary>
+        /// <summary>T-SQL to SQLite: the table hints WITH (UPDLOCK, ROWLOCK) go, a number run into a keyword (=1WHERE) is split.</summary>
         public static string Translate(string sql)
         {
-            sql = Regex.Replace(sql, @"WITH\s*\(\s*(UPDLOCK|ROWLOCK|HOLDLOCK|NOLOCK)(\s*,\s*(UPDLOCK|ROWLOCK|HOLDLOCK|NOLOCK))*\s*\)", "", RegexOptions.IgnoreCase);
-            sql = Regex.Replace(sql, @"(?<![\w\[\]@])(\d+)(?=[A-Za-z_])", "$1 ");
-            sql = Regex.Replace(sql, @"(?<![\w'])N'", "'");
-            return sql;
+            sql = Regex.Replace(sql, @"WITH\s*\(\s*UPDLOCK\s*,\s*ROWLOCK\s*\)", "", RegexOptions.IgnoreCase);
+            return Regex.Replace(sql, @"(?<![\w\[\]@])(\d+)(?=[A-Za-z_])", "$1 ");
         }
 
         private static void Serve(TcpClient client)

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Windows kernel32 profile function GetPrivateProfileString that IniFile imports:
- * a value (trimmed, quotes removed), the key names of a section (key NULL) or the section names
- * (section NULL), as double-NUL lists; names match without regard to case.
+ * a value (trimmed, quotes removed), or the key names of a section (key NULL) as a double-NUL list;
+ * names match without regard to case.
  */
 #include "common.h"
 
@@ -34,12 +34,12 @@ static size_t append_name(char *buffer, size_t used, int size, const char *name)
 int GetPrivateProfileString(const char *section, const char *key, const char *def, char *ret, int size, const char *file)
 {
     char path[4096], line[8192], current[1024] = "";
-    int listing = (section == NULL || key == NULL);
+    int listing = (key == NULL);
     size_t used = 0;
-    resolve_path(file, path, sizeof path);
-    FILE *f = fopen(path, "r");
     if (size <= 0)
         return 0;
+    resolve_path(file, path, sizeof path);
+    FILE *f = fopen(path, "r");
     ret[0] = '\0';
     if (listing && size > 1)
         ret[1] = '\0';
@@ -53,11 +53,9 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
                 *end = '\0';
             snprintf(current, sizeof current, "%s", line + 1);
             trim(current);
-            if (section == NULL)
-                used = append_name(ret, used, size, current);
             continue;
         }
-        if (section == NULL || strcasecmp(current, section) != 0)
+        if (strcasecmp(current, section) != 0)
             continue;
         char *eq = strchr(line, '=');
         if (!eq)

@@ -331,7 +331,7 @@ namespace Sage.CA.SBS.ERP.Sage300.Common.BusinessRepository.Utilities
 namespace Sage.CA.SBS.ERP.Sage300.Common.BusinessRepository.Menu
 {
     /// <summary>A module's menu, read from its menu file (beside the module's assemblies):
-    /// &lt;Menu MenuId= ParentMenuId= MenuName= ScreenUrl= /&gt; elements.</summary>
+    /// &lt;Menu MenuId= MenuName= ScreenUrl= /&gt; elements.</summary>
     public abstract class AbstractMenuModuleHelper : IMenuModuleHelper
     {
         private List<NavigableMenu> _items = new List<NavigableMenu>();
@@ -354,7 +354,6 @@ namespace Sage.CA.SBS.ERP.Sage300.Common.BusinessRepository.Menu
                 .Select(m => new NavigableMenu
                 {
                     MenuId = (string)m.Attribute("MenuId"),
-                    ParentMenuId = (string)m.Attribute("ParentMenuId"),
                     MenuName = (string)m.Attribute("MenuName"),
                     ScreenUrl = (string)m.Attribute("ScreenUrl")
                 }).ToList();

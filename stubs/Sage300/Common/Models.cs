@@ -217,7 +217,6 @@ namespace Sage.CA.SBS.ERP.Sage300.Common.Models.Menu
     public class NavigableMenu
     {
         public string MenuId { get; set; }
-        public string ParentMenuId { get; set; }
         public string MenuName { get; set; }
         public string ScreenUrl { get; set; }
     }

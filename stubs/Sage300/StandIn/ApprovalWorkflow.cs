@@ -127,7 +127,7 @@ namespace Sage300.StandIn
                     var header = Copy(batch, "PAYMTYPE", "BATCHTYPE", "DATELSTEDT", "SWPRINTED", "SRCEAPPL");
                     var bank = SampleData.Load(company, "BKACCT").FirstOrDefault(b => (string)b["BANK"] == (string)batch["IDBANK"]);
                     var currency = SampleData.Load(company, "CSCCD").FirstOrDefault(c => (string)c["CURID"] == (string)batch["CODECURN"]);
-                    var submitter = Users().FirstOrDefault(u => u[0] == user);
+                    var submitter = SampleData.Users().FirstOrDefault(u => u[0] == user);
                     header["AUDTORG"] = company;
                     header["BANKDESC"] = bank == null ? "" : (string)bank["NAME"];
                     header["DELETED"] = (short)0;
@@ -175,11 +175,6 @@ namespace Sage300.StandIn
         private static bool DefaultApproval(int rule, decimal amount, decimal limit)
         {
             return rule == 0 || (rule == 2 && amount <= limit);
-        }
-
-        private static List<string[]> Users()
-        {
-            return File.ReadAllLines(Path.Combine(SampleData.Root, "site", "users.txt")).Select(l => l.Split('\t')).ToList();
         }
 
         /// <summary>Sets the batch Ready to Post; its payments not approved at every level leave it. Returns the new batch's number, or 0.</summary>

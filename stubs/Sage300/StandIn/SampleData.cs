@@ -5,7 +5,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -26,14 +25,16 @@ namespace Sage300.StandIn
     {
         public static readonly object Lock = new object();
 
-        /// <summary>The shared data folder: SAGE300_SHARED_DATA, else the appSetting Sage300SharedData.</summary>
+        /// <summary>The shared data folder: SAGE300_SHARED_DATA.</summary>
         public static string Root
         {
-            get
-            {
-                return Environment.GetEnvironmentVariable("SAGE300_SHARED_DATA")
-                    ?? ConfigurationManager.AppSettings["Sage300SharedData"];
-            }
+            get { return Environment.GetEnvironmentVariable("SAGE300_SHARED_DATA"); }
+        }
+
+        /// <summary>The users of site/users.txt, a row each: id, name, status, account type, language, password, e-mails, phone.</summary>
+        public static List<string[]> Users()
+        {
+            return File.ReadAllLines(Path.Combine(Root, "site", "users.txt")).Select(l => l.Split('\t')).ToList();
         }
 
         private static string WebFile(string name)

@@ -42,11 +42,6 @@ namespace Sage300.StandIn
             return _values[Definition.Field(fieldId).Name];
         }
 
-        public object Get(string name)
-        {
-            return _values[Definition.Field(name).Name];
-        }
-
         public void Put(int fieldId, object value)
         {
             var field = Definition.Field(fieldId);
