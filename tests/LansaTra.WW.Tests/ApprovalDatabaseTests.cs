@@ -15,16 +15,26 @@ namespace LansaTra.WW.Tests
     {
         private static void InsertBatch(SqlConnection db, decimal batch, short approved1)
         {
-            SampleHost.Sql(db, "INSERT INTO [CSCOM] ([AUDTORG], [CONAME]) VALUES (@org, @name)", "@org", "SAMLTD", "@name", "Sample Company Ltd.");
-            SampleHost.Sql(db, "INSERT INTO [APBTA] VALUES (@org, @batch, @date, 'Supplier payments', 2, 2300, 1, 'SEC', 'Operating', 'CAD', 'SP', 1, 0, 2, 'JSMITH', 0, 2, 'John Smith', 'jsmith@sample.test', 5, @a1, 0, 0, @u1, '', '', 2, 2, 0)",
-                "@org", "SAMLTD", "@batch", batch, "@date", new DateTime(2026, 12, 1), "@a1", approved1, "@u1", approved1 == 1 ? "ALEE" : "");
+            var date = new DateTime(2026, 12, 1);
+            Insert(db, "CSCOM", "SAMLTD", "Sample Company Ltd.");
+            Insert(db, "APBTA", "SAMLTD", batch, date, "Supplier payments", 2, 2300, 1, "SEC", "Operating", "CAD", "SP", 1, 0, 2, "JSMITH", 0, 2, "John Smith",
+                "jsmith@sample.test", 5, approved1, 0, 0, approved1 == 1 ? "ALEE" : "", "", "", 2, 2, 0);
             foreach (var entry in new[] { 1, 2 })
-                SampleHost.Sql(db, "INSERT INTO [APTCR] VALUES (@org, @batch, @entry, @date, @amount, @amount, @amount, 1, 1, 2, 1, @type, 'CAD', 'CAD', '', 'PY1', 'JSMITH', 'TRADE', 'Trade', '', 'V1', 'Vendor', 'CHECK', 'Cheque', 'SP', 'Payment', '', 'Ref', 1, 1, 0, '', '', '')",
-                    "@org", "SAMLTD", "@batch", batch, "@entry", entry, "@date", new DateTime(2026, 12, 1), "@amount", entry * 1000m + 150.25m, "@type", entry == 1 ? 1 : 4);
-            SampleHost.Sql(db, "INSERT INTO [APTCP] VALUES (@org, @batch, @batch, 1, 1, 1, 1, @date, 1150.25, 12, 1, 'Consulting', 'IN-1', 'Invoice', 'V1', 'PO-1', 'Invoice')",
-                "@org", "SAMLTD", "@batch", batch, "@date", new DateTime(2026, 11, 15));
-            SampleHost.Sql(db, "INSERT INTO [APTCN] VALUES (@org, @batch, 2, 1, 2150.25, 2150.25, 'Water', 'W-DEC', '6200', 'Utilities', 'UTIL', 'Utilities')",
-                "@org", "SAMLTD", "@batch", batch);
+            {
+                var amount = entry * 1000m + 150.25m;
+                Insert(db, "APTCR", "SAMLTD", batch, entry, date, amount, amount, amount, 1, 1, 2, 1, entry == 1 ? 1 : 4, "CAD", "CAD", "", "PY1", "JSMITH", "TRADE",
+                    "Trade", "", "V1", "Vendor", "CHECK", "Cheque", "SP", "Payment", "", "Ref", 1, 1, 0, "", "", "");
+            }
+            Insert(db, "APTCP", "SAMLTD", batch, batch, 1, 1, 1, 1, new DateTime(2026, 11, 15), 1150.25m, 12, 1, "Consulting", "IN-1", "Invoice", "V1", "PO-1", "Invoice");
+            Insert(db, "APTCN", "SAMLTD", batch, 2, 1, 2150.25m, 2150.25m, "Water", "W-DEC", "6200", "Utilities", "UTIL", "Utilities");
+        }
+
+        /// <summary>Inserts a row with its values in the table's column order, each sent as a parameter.</summary>
+        private static void Insert(SqlConnection db, string table, params object[] values)
+        {
+            var names = values.Select((value, i) => "@p" + i).ToArray();
+            SampleHost.Sql(db, "INSERT INTO [" + table + "] VALUES (" + string.Join(", ", names) + ")",
+                names.Zip(values, (name, value) => new[] { name, value }).SelectMany(pair => pair).ToArray());
         }
 
         private static ApprovalDB Open(SampleHost host, string session)
@@ -98,7 +108,7 @@ namespace LansaTra.WW.Tests
             {
                 var context = host.Context(SampleHost.Submitter);
                 using (var sql = SampleHost.ApprovalDatabase())
-                    SampleHost.Sql(sql, "UPDATE [PARAMS] SET [VALUE]=@level WHERE [NAME]='DATALEVEL'", "@level", "3");
+                    SampleHost.Sql(sql, "UPDATE [PARAMS] SET [VALUE]=@level WHERE [NAME]=@name", "@level", "3", "@name", "DATALEVEL");
                 var error = Assert.Throws<BusinessException>(() => SettingsHelpers.GetGeneralSettings(context, new BusinessEntitySession(context)));
                 Assert.Contains(error.Errors, e => e.Message == "The approval database needs to be converted to this version.");
             }

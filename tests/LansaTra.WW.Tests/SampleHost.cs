@@ -42,7 +42,7 @@ namespace LansaTra.WW.Tests
             new Services.WWBootstrapper().Execute(Container);
             new Web.WWWebBootstrapper().Execute(Container);
             using (var db = ApprovalDatabase())
-                Sql(db, "DELETE FROM [APBTA]; DELETE FROM [APTCR]; DELETE FROM [APTCP]; DELETE FROM [APTCN]; DELETE FROM [CSCOM]; UPDATE [PARAMS] SET [VALUE]='4'");
+                Sql(db, "DELETE FROM [APBTA]; DELETE FROM [APTCR]; DELETE FROM [APTCP]; DELETE FROM [APTCN]; DELETE FROM [CSCOM]; UPDATE [PARAMS] SET [VALUE]=@level", "@level", "4");
         }
 
         private const string ConnectionString = "Data Source=127.0.0.1,14330;Initial Catalog=WWAPPROVAL;User ID=ww;Password=sample";

@@ -57,7 +57,7 @@ namespace LansaTra.WW.Tests
                 Assert.Contains("The approvers have been notified.", Messages(answer.UserMessage));
                 Assert.Equal("December supplier payments", answer.Data.BatchDescription);
                 using (var db = SampleHost.ApprovalDatabase())
-                    Assert.Equal("payables@sample.test", SampleHost.Sql(db, "SELECT [SUBEMAIL] FROM [APBTA] WHERE [CNTBTCH]=1"));
+                    Assert.Equal("payables@sample.test", SampleHost.Sql(db, "SELECT [SUBEMAIL] FROM [APBTA] WHERE [CNTBTCH]=@batch", "@batch", 1));
                 var mail = Assert.Single(SampleHost.Mails());
                 Assert.Contains("alee@sample.test", mail);
                 Assert.DoesNotContain("bking@sample.test", mail);
@@ -177,7 +177,7 @@ namespace LansaTra.WW.Tests
                 Assert.Contains("Batch 1 has been returned to the submitter.", Messages(answer.UserMessage));
                 Assert.Equal(1, (int)CompanyBatch(host, 1)["BATCHSTAT"]);
                 using (var db = SampleHost.ApprovalDatabase())
-                    Assert.Equal(0, SampleHost.Sql(db, "SELECT COUNT(*) FROM [APTCR] WHERE [CNTBTCH]=1"));
+                    Assert.Equal(0, SampleHost.Sql(db, "SELECT COUNT(*) FROM [APTCR] WHERE [CNTBTCH]=@batch", "@batch", 1));
                 Assert.Contains("jsmith@sample.test", SampleHost.Mails().Last());
             }
         }
