@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.IO;
 using System.Linq;
 using LansaTra.WW.BusinessRepository;
 using LansaTra.WW.Models;
@@ -73,6 +74,25 @@ namespace LansaTra.WW.Tests
                 Assert.Equal(5, copy.WriteCount);
                 Assert.Equal(2, db.GetPaymentEntries(copy).Count);
                 Assert.Null(db.GetPaymentBatch("SAMLTD", 8));
+                db.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AfterTheWorkflowChangesOnlyAnApproverOfTheNextLevelSeesTheBatch()
+        {
+            using (var host = new SampleHost())
+            {
+                using (var sql = SampleHost.ApprovalDatabase())
+                    InsertBatch(sql, 7, 0);
+                var ini = Path.Combine(host.DataFolder, "Company", "LansaTraChqApproval.ini");
+                File.WriteAllText(ini, File.ReadAllText(ini).Replace("ApprovalLevels=2", "ApprovalLevels=3"));
+
+                var db = Open(host, SampleHost.Approver1);
+                Assert.Equal(1, Assert.Single(db.GetBatches(db.GetCompanies().Single())).UserApprovalLevel);
+                db.Disconnect();
+                db = Open(host, SampleHost.Admin);
+                Assert.Empty(db.GetBatches(db.GetCompanies().Single()));
                 db.Disconnect();
             }
         }

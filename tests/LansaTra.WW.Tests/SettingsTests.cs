@@ -52,6 +52,25 @@ namespace LansaTra.WW.Tests
         }
 
         [Fact]
+        public void ConnectionValuesKeepTheirEqualsSignsAndLevelAmountsTheirCents()
+        {
+            using (var host = new SampleHost())
+            {
+                var ini = Path.Combine(host.DataFolder, "Company", "LansaTraChqApproval.ini");
+                var connection = "Server=127.0.0.1,14330;Database=WWAPPROVAL;UID=ww;PWD=sam=ple";
+                var lines = File.ReadAllLines(ini).Select(l => l.StartsWith("DatabaseConnection=") ? "DatabaseConnection=" + SampleHost.Encrypt(connection)
+                    : l == "ApprovalLevelAmount2=0" ? "ApprovalLevelAmount2=1500.50" : l);
+                File.WriteAllLines(ini, lines);
+                var context = host.Context(SampleHost.Submitter);
+                var settings = SettingsHelpers.GetGeneralSettings(context, new BusinessEntitySession(context));
+
+                Assert.Empty(settings.Msgs);
+                Assert.Equal("sam=ple", settings.ApprovalDBPassword);
+                Assert.Equal(1500.50m, settings.Orgs["SAMLTD"].CompanyWorkflowSettings.LevelLimits[2]);
+            }
+        }
+
+        [Fact]
         public void AWrongProxyPasswordIsASettingsError()
         {
             using (var host = new SampleHost())

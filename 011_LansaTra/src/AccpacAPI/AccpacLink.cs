@@ -133,6 +133,7 @@ namespace LansaTra.AccpacAPI
                 Session.Close();
                 if (Marshal.IsComObject(Session)) Marshal.FinalReleaseComObject(Session);
             }
+            else if (Session != null && Marshal.IsComObject(Session)) Marshal.FinalReleaseComObject(Session);
             Session = null;
 
         }

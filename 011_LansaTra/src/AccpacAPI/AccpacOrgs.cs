@@ -63,6 +63,7 @@ namespace LansaTra.AccpacAPI
             // Initialize the internal structure
             _org = new AccpacOrg();
             _handleOrg = IntPtr.Zero;
+            _Server = string.Empty;
 
         } // AccpacOrgs
 
@@ -208,7 +209,7 @@ namespace LansaTra.AccpacAPI
 
         private void SetDescription(string value)
         {
-            _org.bDesc = Encode.StringToMultiByte(value + new string(' ', SIZEOF_ORGDESC - value.Length));
+            _org.bDesc = Encode.StringToMultiByte(value.PadRight(SIZEOF_ORGDESC).Substring(0, SIZEOF_ORGDESC));
         } // SetDescription
 
         public string Description

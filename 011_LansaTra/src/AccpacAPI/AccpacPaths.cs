@@ -45,8 +45,8 @@ namespace LansaTra.AccpacAPI
         {
             try
             {
-                RegistryKey rkAccpac = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ACCPAC International, Inc.\ACCPAC\Configuration");
-                ProgramsPath = AccpacRegistryFolder(rkAccpac, "Programs");
+                using (RegistryKey rkAccpac = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ACCPAC International, Inc.\ACCPAC\Configuration"))
+                    ProgramsPath = AccpacRegistryFolder(rkAccpac, "Programs");
                 if (ProgramsPath == null)
                     return false;
                 RuntimePath = Path.Combine(ProgramsPath, "Runtime");

@@ -669,7 +669,7 @@ namespace LansaTra.AccpacAPI {
                     MAX_BUFFER = MAX_BUFFER * 2;
                     continue;
                 }
-                return System.Text.Encoding.ASCII.GetString(buffer, 0, bytesReturned - (bytesReturned > 0 ? 1 : 0)).Split('\0');
+                return bytesReturned == 0 ? new string[0] : System.Text.Encoding.ASCII.GetString(buffer, 0, bytesReturned - (bytesReturned > 0 ? 1 : 0)).Split('\0');
             }
         }
 

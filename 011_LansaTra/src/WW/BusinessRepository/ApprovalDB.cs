@@ -224,7 +224,7 @@ namespace LansaTra.WW.BusinessRepository
                 // the workflow no longer matches the batch (bank, amount, number of levels, or type of approval)
                 // compute what level this user is able to approve next
                 int iLevel = 3;
-                while (iLevel > 1 && (!(workflow.Approvers.ContainsKey(iLevel) && workflow.Approvers[iLevel].Contains(_settings.UserId))))
+                while (iLevel > 0 && (!(workflow.Approvers.ContainsKey(iLevel) && workflow.Approvers[iLevel].Contains(_settings.UserId))))
                 {
                     iLevel--;
                 }

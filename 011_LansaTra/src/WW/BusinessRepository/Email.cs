@@ -158,7 +158,7 @@ namespace LansaTra.WW.BusinessRepository
                     UseDefaultCredentials = false,
                     Credentials = new System.Net.NetworkCredential(settings.EmailUser, settings.EmailPassword)
                 };
-                mailClient.Send(message);
+                using (mailClient) using (message) mailClient.Send(message);
 
                 EntityError message1 = new EntityError()
                 {
@@ -253,7 +253,7 @@ namespace LansaTra.WW.BusinessRepository
                     UseDefaultCredentials = false,
                     Credentials = new System.Net.NetworkCredential(settings.EmailUser, settings.EmailPassword)
                 };
-                mailClient.Send(message);
+                using (mailClient) using (message) mailClient.Send(message);
 
                 EntityError message1 = new EntityError()
                 {
@@ -359,7 +359,7 @@ namespace LansaTra.WW.BusinessRepository
                     UseDefaultCredentials = false,
                     Credentials = new System.Net.NetworkCredential(settings.EmailUser, settings.EmailPassword)
                 };
-                mailClient.Send(message);
+                using (mailClient) using (message) mailClient.Send(message);
 
                 if (returnToLevel == 0)
                 {

@@ -228,7 +228,7 @@ namespace LansaTra.WW.BusinessRepository
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is BusinessException))
             {
                 settings.Msgs.Add(new EntityError()
                 {
@@ -313,7 +313,7 @@ namespace LansaTra.WW.BusinessRepository
             {
                 if (values[i].Contains("="))
                 {
-                    string[] keyValue = values[i].Split('=');
+                    string[] keyValue = values[i].Split(new char[] { '=' }, 2);
                     if (keyValue.Length == 2)
                     {
                         switch (keyValue[0].Trim().ToUpper())
@@ -678,7 +678,7 @@ namespace LansaTra.WW.BusinessRepository
         {
             try
             {
-                return Convert.ToInt32(iniFile.IniReadValue(Section, $"{Settings.Default.INI_KEY_COMPANY_APPROVAL_LEVEL_AMOUNT}{Level}"));
+                return Convert.ToDecimal(iniFile.IniReadValue(Section, $"{Settings.Default.INI_KEY_COMPANY_APPROVAL_LEVEL_AMOUNT}{Level}"), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {

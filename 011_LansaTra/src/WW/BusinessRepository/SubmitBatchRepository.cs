@@ -102,9 +102,8 @@ namespace LansaTra.WW.BusinessRepository
         /// </summary>
         protected override Expression<Func<T, bool>> GetUpdateExpression(T model)
         {
-            // Matches any batch whose number begins with the model's number; for example, model 12
-            // matches 12 and 123.
-            return entity => entity.BatchNumber.StartsWith(model.BatchNumber);
+            // Matches the batch with the model's number.
+            return entity => entity.BatchNumber == model.BatchNumber;
         }
 
         /// <summary>

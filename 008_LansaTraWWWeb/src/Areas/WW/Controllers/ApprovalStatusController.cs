@@ -8,6 +8,7 @@ namespace LansaTra.WW.Web.Areas.WW.Controllers
     using Sage.CA.SBS.ERP.Sage300.Core.Logging;
     using Sage.CA.SBS.ERP.Sage300.Core.Web;
     using System;
+    using System.Linq;
     using System.Web.Mvc;
     using System.Web.Routing;
     using LansaTra.WW.BusinessRepository;
@@ -54,7 +55,11 @@ namespace LansaTra.WW.Web.Areas.WW.Controllers
                 decimal batchnbr;
                 decimal.TryParse(Batch, out batchnbr);
 
-                model = ControllerInternal.GetPaymentBatch(Company, batchnbr);
+                ApprovalStatusViewModel<T> batchModel = ControllerInternal.GetPaymentBatch(Company, batchnbr);
+                model.Data = batchModel.Data;
+                model.UserMessage.Errors = model.UserMessage.Errors.Concat(batchModel.UserMessage.Errors).ToList();
+                model.UserMessage.Warnings = model.UserMessage.Warnings.Concat(batchModel.UserMessage.Warnings).ToList();
+                model.UserMessage.IsSuccess &= batchModel.UserMessage.IsSuccess;
 
                 model.UserAccess = ControllerInternal.GetAccessRights();
             }
