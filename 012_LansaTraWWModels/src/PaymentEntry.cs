@@ -188,18 +188,18 @@ namespace LansaTra.WW.Models
             // Four slots keep array indices equal to level numbers, with slot 0 treated as already
             // approved. For example APPROVED1 = 1, APPROVED2 = 0, APPROVED3 = 0 gives [true, true,
             // false, false].
-            Approved = new bool[4];
+            Approved = new bool[GeneralSettings.MAX_APPROVAL_LEVELS + 1];
             Approved[0] = true;
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= GeneralSettings.MAX_APPROVAL_LEVELS; i++)
             {
                 // Any non-zero value counts as approved, not just 1.
                 Approved[i] = rdr.GetInt16(rdr.GetOrdinal(string.Format("APPROVED{0}", i))) != 0;
             }
-            ApprovedBy = new string[4];
+            ApprovedBy = new string[GeneralSettings.MAX_APPROVAL_LEVELS + 1];
             // Slot 0 has no approver, matching the filler slot in Approved; AUSER1 to AUSER3 fill
             // levels 1 to 3.
             ApprovedBy[0] = string.Empty;
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= GeneralSettings.MAX_APPROVAL_LEVELS; i++)
             {
                 ApprovedBy[i] = rdr.GetString(rdr.GetOrdinal(string.Format("AUSER{0}", i))).TrimEnd();
             }

@@ -29,7 +29,7 @@ namespace LansaTra.WW.Models
             {
                 // Only levels 1 to 3 are checked, regardless of ApprovalLevels; a level that is
                 // missing or has an empty list counts as having no approvers.
-                for (var i = 1; i <= 3; i++)
+                for (var i = 1; i <= GeneralSettings.MAX_APPROVAL_LEVELS; i++)
                 {
                     if (Approvers.ContainsKey(i) && (Approvers[i].Count > 0))
                         return true;

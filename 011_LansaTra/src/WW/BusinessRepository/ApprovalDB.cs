@@ -123,7 +123,7 @@ namespace LansaTra.WW.BusinessRepository
         {
             string s;
             var list = new List<string>();
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= GeneralSettings.MAX_APPROVAL_LEVELS; i++)
             {
                 s = string.Empty;
                 for (int j = 1; j <= i; j++)
@@ -223,7 +223,7 @@ namespace LansaTra.WW.BusinessRepository
             {
                 // the workflow no longer matches the batch (bank, amount, number of levels, or type of approval)
                 // compute what level this user is able to approve next
-                int iLevel = 3;
+                int iLevel = GeneralSettings.MAX_APPROVAL_LEVELS;
                 while (iLevel > 0 && (!(workflow.Approvers.ContainsKey(iLevel) && workflow.Approvers[iLevel].Contains(_settings.UserId))))
                 {
                     iLevel--;
@@ -833,8 +833,8 @@ namespace LansaTra.WW.BusinessRepository
                 // set the batch status field to 1
                 AccpacCOMAPI.tagSystemAccessEnum system_access = vAPBTA.SystemAccess;
                 vAPBTA.SystemAccess = AccpacCOMAPI.tagSystemAccessEnum.VIEW_SYSACCS_POSTING;
-                AccpacCOMAPI.AccpacViewField f = vAPBTA.Fields.get_FieldByID(8);
-                object v = (short)1;
+                AccpacCOMAPI.AccpacViewField f = vAPBTA.Fields.get_FieldByID(APBTA.IDX_BATCHSTAT);
+                object v = APBTA.BATCHSTAT_OPEN;
                 f.PutWithoutVerification(ref v);
                 vAPBTA.SystemAccess = system_access;
                 vAPBTA.Update();
@@ -913,8 +913,8 @@ namespace LansaTra.WW.BusinessRepository
         {
             var list = new List<string>();
 
-            var bApproved = new bool[4];
-            var bApprover = new string[4];
+            var bApproved = new bool[GeneralSettings.MAX_APPROVAL_LEVELS + 1];
+            var bApprover = new string[GeneralSettings.MAX_APPROVAL_LEVELS + 1];
 
             SqlDataReader dr = null;
             try

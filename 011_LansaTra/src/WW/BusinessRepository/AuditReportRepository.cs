@@ -438,12 +438,12 @@ namespace LansaTra.WW.BusinessRepository
             AddParameters(helper, model);
 
             // Reserves a blank 11-point line between the options block and the batch list.
-            XUnit y = helper.GetLinePosition(11);
+            XUnit y = helper.GetLinePosition(LINE_HEIGHT);
 
             if (batches.Count > 0)
             {
                 // Extended Detail
-                y = helper.GetLinePosition(11);
+                y = helper.GetLinePosition(LINE_HEIGHT);
 
                 AddLevel1Header(helper, y);
 
@@ -454,10 +454,10 @@ namespace LansaTra.WW.BusinessRepository
                     // Level/Approved-by heading and one line per level. For example,
                     // ApprovalLevels = 3 gives 11 + 5 × 11 = 66, which keeps the batch line and
                     // its approval block on one page.
-                    double minHeight = 11;
+                    double minHeight = LINE_HEIGHT;
                     if (model.ReportType == AuditReportType.Detail && batch.BatchHasBeenSubmitted())
                     {
-                        minHeight = minHeight + ((batch.dbBatch.ApprovalLevels + 2) * 11);
+                        minHeight = minHeight + ((batch.dbBatch.ApprovalLevels + 2) * LINE_HEIGHT);
                     }
 
                     // When the block will not fit, a new page is started and the level-1 headings
@@ -466,11 +466,11 @@ namespace LansaTra.WW.BusinessRepository
                     {
                         helper.CreatePage();
 
-                        y = helper.GetLinePosition(11);
+                        y = helper.GetLinePosition(LINE_HEIGHT);
                         AddLevel1Header(helper, y);
                     }
 
-                    y = helper.GetLinePosition(11);
+                    y = helper.GetLinePosition(LINE_HEIGHT);
 
                     AddLevel1Line(helper, y, batch);
 
@@ -480,7 +480,7 @@ namespace LansaTra.WW.BusinessRepository
 
                         double xOffset = L2_Columns.First(c => c.name == "ENTRY").offset;
 
-                        y = helper.GetLinePosition(11);
+                        y = helper.GetLinePosition(LINE_HEIGHT);
 
                         string approvalTypeDesc;
                         switch (batch.dbBatch.ApprovalType)
@@ -496,7 +496,7 @@ namespace LansaTra.WW.BusinessRepository
                         RptDrawString(helper, approvalTypeDesc, helper.NormalFont, XBrushes.Black,
                             xOffset, y, XStringFormats.CenterLeft, 300, false);
 
-                        y = helper.GetLinePosition(11);
+                        y = helper.GetLinePosition(LINE_HEIGHT);
 
                         RptDrawString(helper, SharedResx.Level, helper.BoldFont, XBrushes.Black,
                             xOffset, y, XStringFormats.CenterLeft, 30, true);
@@ -508,7 +508,7 @@ namespace LansaTra.WW.BusinessRepository
                         // pending levels show just the level number.
                         for (int l = 1; l <= batch.dbBatch.ApprovalLevels; l++)
                         {
-                            y = helper.GetLinePosition(11);
+                            y = helper.GetLinePosition(LINE_HEIGHT);
 
                             RptDrawString(helper, l.ToString(), helper.NormalFont, XBrushes.Black,
                                 xOffset, y, XStringFormats.CenterLeft, 30, false);
@@ -561,7 +561,7 @@ namespace LansaTra.WW.BusinessRepository
                              * */
                             if (numApprovedEntries <= 2)
                             {
-                                minHeight = 22 + (numApprovedEntries * 11) + 16;
+                                minHeight = 22 + (numApprovedEntries * LINE_HEIGHT) + 16;
                             }
                             else
                             {
@@ -572,11 +572,11 @@ namespace LansaTra.WW.BusinessRepository
                             {
                                 helper.CreatePage();
 
-                                y = helper.GetLinePosition(11);
+                                y = helper.GetLinePosition(LINE_HEIGHT);
                                 AddLevel1Header(helper, y);                            
                             }
 
-                            y = helper.GetLinePosition(11);
+                            y = helper.GetLinePosition(LINE_HEIGHT);
 
                             // The caption reflects the batch's top-level approval, not whether
                             // these particular entries are fully approved.
@@ -585,7 +585,7 @@ namespace LansaTra.WW.BusinessRepository
                             RptDrawString(helper, approvedText, helper.NormalFont, XBrushes.Black,
                                 xOffset, y, XStringFormats.CenterLeft, 100, false);
 
-                            y = helper.GetLinePosition(11);
+                            y = helper.GetLinePosition(LINE_HEIGHT);
 
                             AddLevel2Header(helper, y);
 
@@ -602,18 +602,18 @@ namespace LansaTra.WW.BusinessRepository
                                     // A page break mid-section repeats both the level-1 and the
                                     // level-2 headings, so continued entries still have column
                                     // titles.
-                                    if (!helper.WillFitOnPage(11))
+                                    if (!helper.WillFitOnPage(LINE_HEIGHT))
                                     {
                                         helper.CreatePage();
 
-                                        y = helper.GetLinePosition(11);
+                                        y = helper.GetLinePosition(LINE_HEIGHT);
                                         AddLevel1Header(helper, y);
 
-                                        y = helper.GetLinePosition(11);
+                                        y = helper.GetLinePosition(LINE_HEIGHT);
                                         AddLevel2Header(helper, y);
                                     }
 
-                                    y = helper.GetLinePosition(11);
+                                    y = helper.GetLinePosition(LINE_HEIGHT);
 
                                     AddLevel2Line(helper, y, batch.dbBatch, entry);
                                 }
@@ -645,7 +645,7 @@ namespace LansaTra.WW.BusinessRepository
                              * */
                             if (numNotApprovedEntries <= 2)
                             {
-                                minHeight = 22 + (numNotApprovedEntries * 11) + 16;
+                                minHeight = 22 + (numNotApprovedEntries * LINE_HEIGHT) + 16;
                             }
                             else
                             {
@@ -656,16 +656,16 @@ namespace LansaTra.WW.BusinessRepository
                             {
                                 helper.CreatePage();
 
-                                y = helper.GetLinePosition(11);
+                                y = helper.GetLinePosition(LINE_HEIGHT);
                                 AddLevel1Header(helper, y);
                             }
 
-                            y = helper.GetLinePosition(11);
+                            y = helper.GetLinePosition(LINE_HEIGHT);
 
                             RptDrawString(helper, SharedResx.dddNotApprovedddd, helper.NormalFont, XBrushes.Black,
                                 xOffset, y, XStringFormats.CenterLeft, 100, false);
 
-                            y = helper.GetLinePosition(11);
+                            y = helper.GetLinePosition(LINE_HEIGHT);
 
                             AddLevel2Header(helper, y);
 
@@ -677,18 +677,18 @@ namespace LansaTra.WW.BusinessRepository
                                 {
                                     notApprovedTotal += entry.BankAmount;
 
-                                    if (!helper.WillFitOnPage(11))
+                                    if (!helper.WillFitOnPage(LINE_HEIGHT))
                                     {
                                         helper.CreatePage();
 
-                                        y = helper.GetLinePosition(11);
+                                        y = helper.GetLinePosition(LINE_HEIGHT);
                                         AddLevel1Header(helper, y);
 
-                                        y = helper.GetLinePosition(11);
+                                        y = helper.GetLinePosition(LINE_HEIGHT);
                                         AddLevel2Header(helper, y);
                                     }
 
-                                    y = helper.GetLinePosition(11);
+                                    y = helper.GetLinePosition(LINE_HEIGHT);
 
                                     AddLevel2Line(helper, y, batch.dbBatch, entry);
                                 }
@@ -711,11 +711,11 @@ namespace LansaTra.WW.BusinessRepository
                 }
 
                 // Spacer after the last batch, so the count line is set apart from the list.
-                y = helper.GetLinePosition(11);
+                y = helper.GetLinePosition(LINE_HEIGHT);
 
             }
 
-            y = helper.GetLinePosition(11);
+            y = helper.GetLinePosition(LINE_HEIGHT);
 
             // Uses the singular text for exactly one batch and the counted text otherwise, so zero
             // batches also gets the counted form.
@@ -749,13 +749,13 @@ namespace LansaTra.WW.BusinessRepository
         {
             string s;
 
-            XUnit y = helper.GetLinePosition(11);
+            XUnit y = helper.GetLinePosition(LINE_HEIGHT);
 
             s = string.Format("[{0}] to [{1}]", model.FromBatch, model.ToBatch);
             helper.Gfx.DrawString(SharedResx.BatchNumber, helper.BoldFont, XBrushes.Black, helper.LeftMargin, y, XStringFormats.CenterLeft);
             helper.Gfx.DrawString(s, helper.NormalFont, XBrushes.Black, helper.LeftMargin + OPTION_TITLE_WIDTH, y, XStringFormats.CenterLeft);
 
-            y = helper.GetLinePosition(11);
+            y = helper.GetLinePosition(LINE_HEIGHT);
 
             // An unset date prints as a blank date mask in place of a value, so an open-ended
             // range is visible in the parameters.
@@ -765,19 +765,19 @@ namespace LansaTra.WW.BusinessRepository
             helper.Gfx.DrawString(SharedResx.BatchDate, helper.BoldFont, XBrushes.Black, helper.LeftMargin, y, XStringFormats.CenterLeft);
             helper.Gfx.DrawString(s, helper.NormalFont, XBrushes.Black, helper.LeftMargin + OPTION_TITLE_WIDTH, y, XStringFormats.CenterLeft);
 
-            y = helper.GetLinePosition(11);
+            y = helper.GetLinePosition(LINE_HEIGHT);
 
             s = getBatchTypesSelected(model);
             helper.Gfx.DrawString(AuditReportResx.Type, helper.BoldFont, XBrushes.Black, helper.LeftMargin, y, XStringFormats.CenterLeft);
             helper.Gfx.DrawString(s, helper.NormalFont, XBrushes.Black, helper.LeftMargin + OPTION_TITLE_WIDTH, y, XStringFormats.CenterLeft);
 
-            y = helper.GetLinePosition(11);
+            y = helper.GetLinePosition(LINE_HEIGHT);
 
             s = getBatchStatusesSelected(model);
             helper.Gfx.DrawString(AuditReportResx.Status, helper.BoldFont, XBrushes.Black, helper.LeftMargin, y, XStringFormats.CenterLeft);
             helper.Gfx.DrawString(s, helper.NormalFont, XBrushes.Black, helper.LeftMargin + OPTION_TITLE_WIDTH, y, XStringFormats.CenterLeft);
 
-            y = helper.GetLinePosition(11);
+            y = helper.GetLinePosition(LINE_HEIGHT);
 
             s = string.Format("[{0}]", model.ReportType == AuditReportType.Summary ? AuditReportResx.Summary : AuditReportResx.Detail);
             helper.Gfx.DrawString(AuditReportResx.ReportType, helper.BoldFont, XBrushes.Black, helper.LeftMargin, y, XStringFormats.CenterLeft);
@@ -785,13 +785,13 @@ namespace LansaTra.WW.BusinessRepository
 
             if (model.ReportType == AuditReportType.Detail)
             {
-                y = helper.GetLinePosition(11);
+                y = helper.GetLinePosition(LINE_HEIGHT);
 
                 s = string.Format("[{0}]", model.ShowApproved ? CommonResx.Yes : CommonResx.No);
                 helper.Gfx.DrawString(AuditReportResx.ShowApproved, helper.BoldFont, XBrushes.Black, helper.LeftMargin, y, XStringFormats.CenterLeft);
                 helper.Gfx.DrawString(s, helper.NormalFont, XBrushes.Black, helper.LeftMargin + OPTION_TITLE_WIDTH, y, XStringFormats.CenterLeft);
 
-                y = helper.GetLinePosition(11);
+                y = helper.GetLinePosition(LINE_HEIGHT);
 
                 s = string.Format("[{0}]", model.ShowNotApproved ? CommonResx.Yes : CommonResx.No);
                 helper.Gfx.DrawString(AuditReportResx.ShowNotApproved, helper.BoldFont, XBrushes.Black, helper.LeftMargin, y, XStringFormats.CenterLeft);
@@ -825,7 +825,7 @@ namespace LansaTra.WW.BusinessRepository
             foreach (Column col in L1_Columns)
             {
                 col.offset = offset;
-                offset += col.width + 5; // 5 pixel gap between columns
+                offset += col.width + COLUMN_GAP;
             }
 
             // Check to see if we have room for all the columns
@@ -914,7 +914,7 @@ namespace LansaTra.WW.BusinessRepository
             foreach (Column col in L2_Columns)
             {
                 col.offset = offset;
-                offset += col.width + 5; // 5 pixel gap between columns
+                offset += col.width + COLUMN_GAP;
             }
 
             // Check to see if we have room for all the columns
@@ -1262,8 +1262,8 @@ namespace LansaTra.WW.BusinessRepository
 
                 // Both fonts use the report font at size 8, and every line height of 11 points is
                 // sized around them.
-                NormalFont = new XFont(AuditReportRepository<T>.REPORT_FONT, 8, XFontStyle.Regular);
-                BoldFont = new XFont(AuditReportRepository<T>.REPORT_FONT, 8, XFontStyle.Bold);
+                NormalFont = new XFont(AuditReportRepository<T>.REPORT_FONT, AuditReportRepository<T>.FONT_SIZE, XFontStyle.Regular);
+                BoldFont = new XFont(AuditReportRepository<T>.REPORT_FONT, AuditReportRepository<T>.FONT_SIZE, XFontStyle.Bold);
 
                 CreatePage();
             }
@@ -1375,7 +1375,7 @@ namespace LansaTra.WW.BusinessRepository
                 // Company Header
 
                 // Alignment: Top Left
-                XUnit y = this.GetLinePosition(11);
+                XUnit y = this.GetLinePosition(HEADER_LINE_HEIGHT);
 
                 string s = ReportDateTime.ToShortDateString() + "   " + ReportDateTime.ToShortTimeString();
                 Gfx.DrawString(s, NormalFont, XBrushes.Black, LeftMargin, y, XStringFormats.CenterLeft);
@@ -1393,13 +1393,13 @@ namespace LansaTra.WW.BusinessRepository
                 Gfx.DrawString(s, NormalFont, XBrushes.Black, x, y, XStringFormats.CenterRight);
 
                 // Report Header
-                y = this.GetLinePosition(11);
+                y = this.GetLinePosition(HEADER_LINE_HEIGHT);
 
                 // Alignment: Top Left
                 Gfx.DrawString(ReportName, BoldFont, XBrushes.Black, LeftMargin, y, XStringFormats.CenterLeft);
 
                 // Line Feed
-                y = this.GetLinePosition(11);
+                y = this.GetLinePosition(HEADER_LINE_HEIGHT);
             }
 
         }

@@ -205,9 +205,9 @@ namespace LansaTra.WW.BusinessRepository
                     iVersion = -2;
                 }
 
-                if (iVersion != 4)
+                if (iVersion != GeneralSettings.CURRENT_DATALEVEL)
                 {
-                    if (iVersion > 4)
+                    if (iVersion > GeneralSettings.CURRENT_DATALEVEL)
                     {
                         settings.Msgs.Add(new EntityError()
                         {
@@ -217,7 +217,7 @@ namespace LansaTra.WW.BusinessRepository
                         throw new BusinessException(SharedResx.Msg_ApplicationProblem, settings.Msgs);
                     }
 
-                    if (iVersion < 4)
+                    if (iVersion < GeneralSettings.CURRENT_DATALEVEL)
                     {
                         settings.Msgs.Add(new EntityError()
                         {
@@ -613,7 +613,7 @@ namespace LansaTra.WW.BusinessRepository
             settings.ApprovalType = GetApprovalType(iniFile, section);
             settings.ApprovalLevels = GetApprovalLevels(iniFile, section);
 
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= GeneralSettings.MAX_APPROVAL_LEVELS; i++)
             {
                 settings.Approvers.Add(i, GetApprovers(iniFile, section, i));
             }

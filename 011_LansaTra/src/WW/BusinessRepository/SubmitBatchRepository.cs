@@ -116,36 +116,36 @@ namespace LansaTra.WW.BusinessRepository
             IBusinessEntity aBatches = OpenEntity("AP0030  ");         // Batch View
             // The first two fields form the lookup: field 1 is fixed to PY and field 2 takes the
             // requested key.
-            aBatches.SetValue(1, "PY", false);
-            aBatches.SetValue(2, key, false);
+            aBatches.SetValue(APBTA.IDX_PAYMTYPE, APBTA.PAYMTYPE_PAYMENT, false);
+            aBatches.SetValue(APBTA.IDX_CNTBTCH, key, false);
 
             if (aBatches.Read(false))
             {
                 IBusinessEntity aBanks = OpenEntity("BK0001");     // Banks
                 // The bank is looked up by the batch's field 9, the same value that is stored in
                 // model.Bank.
-                aBanks.SetValue(1, aBatches.GetValue<string>(9), false);
+                aBanks.SetValue(BKACCT.IDX_BANK, aBatches.GetValue<string>(APBTA.IDX_IDBANK), false);
                 aBanks.Read(false);
 
                 T model = new T();
-                model.BatchNumber = aBatches.GetValue<string>(2);
-                model.BatchDescription = aBatches.GetValue<string>(4);
+                model.BatchNumber = aBatches.GetValue<string>(APBTA.IDX_CNTBTCH);
+                model.BatchDescription = aBatches.GetValue<string>(APBTA.IDX_BATCHDESC);
                 // Enum fields are converted to their string values before they are stored on the
                 // model.
-                model.BatchType = EnumUtility.GetStringValue(aBatches.GetValue<APPaymentBatchType>(7), true);
-                model.BatchStatus = EnumUtility.GetStringValue(aBatches.GetValue<APPaymentBatchStatus>(8), true);
-                model.BatchDate = aBatches.GetValue<DateTime>(3);
-                model.Entries = aBatches.GetValue<decimal>(5);
-                model.Total = aBatches.GetValue<decimal>(6);
-                model.Bank = aBatches.GetValue<string>(9);
-                model.BankDescription = aBanks.GetValue<string>(2);
-                model.Currency = aBatches.GetValue<string>(11);
+                model.BatchType = EnumUtility.GetStringValue(aBatches.GetValue<APPaymentBatchType>(APBTA.IDX_BATCHTYPE), true);
+                model.BatchStatus = EnumUtility.GetStringValue(aBatches.GetValue<APPaymentBatchStatus>(APBTA.IDX_BATCHSTAT), true);
+                model.BatchDate = aBatches.GetValue<DateTime>(APBTA.IDX_DATEBTCH);
+                model.Entries = aBatches.GetValue<decimal>(APBTA.IDX_CNTENTER);
+                model.Total = aBatches.GetValue<decimal>(APBTA.IDX_AMTENTER);
+                model.Bank = aBatches.GetValue<string>(APBTA.IDX_IDBANK);
+                model.BankDescription = aBanks.GetValue<string>(BKACCT.IDX_NAME);
+                model.Currency = aBatches.GetValue<string>(APBTA.IDX_CODECURN);
                 // Decimals follow the batch currency, with the fallbacks applied in
                 // GetBankCurrencyDecimals.
-                model.CurrencyDecimals = GetBankCurrencyDecimals(aBatches.GetValue<string>(11));
-                model.LastEdited = aBatches.GetValue<DateTime>(21);
-                model.Printed = EnumUtility.GetStringValue(aBatches.GetValue<YesNoEnum>(28), true);
-                model.SourceApplication = aBatches.GetValue<string>(31);
+                model.CurrencyDecimals = GetBankCurrencyDecimals(aBatches.GetValue<string>(APBTA.IDX_CODECURN));
+                model.LastEdited = aBatches.GetValue<DateTime>(APBTA.IDX_DATELSTEDT);
+                model.Printed = EnumUtility.GetStringValue(aBatches.GetValue<YesNoEnum>(APBTA.IDX_SWPRINTED), true);
+                model.SourceApplication = aBatches.GetValue<string>(APBTA.IDX_SRCEAPPL);
                 model.IsMultiCurrency = this.Session.IsMultiCurrency;
                 return model;
             }
@@ -207,8 +207,8 @@ namespace LansaTra.WW.BusinessRepository
 
                 // Field 1 is set to the short value 1, field 2 to the batch number and field 3 to the
                 // submitter's e-mail before the submit code is set and Process runs.
-                _businessEntity.Fields.FieldByID(1).SetValue((short)1, false);
-                _businessEntity.Fields.FieldByID(2).SetValue(model.BatchNumber, false);
+                _businessEntity.Fields.FieldByID(WWAPRV.IDX_COMMAND).SetValue(WWAPRV.COMMAND_SUBMIT, false);
+                _businessEntity.Fields.FieldByID(WWAPRV.IDX_CNTBTCH).SetValue(model.BatchNumber, false);
                 _businessEntity.Fields.FieldByID(WWAPRV.IDX_SUBEMAIL).SetValue(model.SubmitterEmail, false);
 
                 // Submit - bulk change to "reviewed" if allowed by settings
@@ -218,7 +218,7 @@ namespace LansaTra.WW.BusinessRepository
                 {
                     intSubmit++;
                 }
-                _businessEntity.Fields.FieldByID(4).SetValue(intSubmit, false);
+                _businessEntity.Fields.FieldByID(WWAPRV.IDX_FLAGS).SetValue(intSubmit, false);
 
                 // submit batches.
                 _businessEntity.Process();
