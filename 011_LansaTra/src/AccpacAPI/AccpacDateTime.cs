@@ -13,11 +13,11 @@ namespace LansaTra.AccpacAPI
         }
         public static decimal DateTimeToDecimalDate(DateTime dt)
         {
-            return (decimal)(dt.Year * 10000 + dt.Month * 100 + dt.Day);
+            return dt.Year * 10000 + dt.Month * 100 + dt.Day;
         }
         public static decimal DateTimeToDecimalTime(DateTime dt)
         {
-            return (decimal)(dt.Hour * 1000000 + dt.Minute * 10000 + dt.Second * 100 + dt.Millisecond / 10);
+            return dt.Hour * 1000000 + dt.Minute * 10000 + dt.Second * 100 + dt.Millisecond / 10;
         }
         public static string DateToYYYYMMDD(DateTime dt)
         {

@@ -11,7 +11,7 @@ namespace LansaTra.AccpacAPI
     public class Org
     {
         public string OrgID;           
-        public string Descripton;      
+        public string Description;      
         public string SystemOrgID;     
         public string ServerName;      
         public string DatabaseName;   

@@ -650,13 +650,13 @@ namespace LansaTra.AccpacAPI {
         /// <param name="key">Key Name</param>
         public string IniReadValue(string section, string key) {
             System.Text.StringBuilder temp = new System.Text.StringBuilder(BUFFER_SIZE);
-            int i = GetPrivateProfileString(section, key, string.Empty, temp, BUFFER_SIZE, File);
+            GetPrivateProfileString(section, key, string.Empty, temp, BUFFER_SIZE, File);
             return temp.ToString();
 
         }
         public byte[] IniReadBytes(string section, string key) {
             System.Text.StringBuilder temp = new System.Text.StringBuilder(BUFFER_SIZE);
-            int i = GetPrivateProfileString(section, key, string.Empty, temp, BUFFER_SIZE, File);
+            GetPrivateProfileString(section, key, string.Empty, temp, BUFFER_SIZE, File);
             return System.Convert.FromBase64String(temp.ToString());
         }
 
