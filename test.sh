@@ -7,7 +7,7 @@ dotnet build LansaTra.WW.sln -nologo -v q -clp:ErrorsOnly || exit 1
 # The stand-in servers the tests reach, on the ports of the sample INI: SQL Server (14330), SMTP (2525).
 work=$(mktemp -d)
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServerStandIn.dll --port 14330 --data "$work/sqlserver" \
-  --schema 011_LansaTra/src/Database/ApprovalDatabase.sql > "$work/sqlserver.log" 2>&1 &
+  --schema src/LansaTra.WW.BusinessRepository/Database/ApprovalDatabase.sql > "$work/sqlserver.log" 2>&1 &
 servers=$!
 dotnet stubs/Smtp/bin/Debug/net10.0/SmtpStandIn.dll --port 2525 --mail "$work/mail" > "$work/smtp.log" 2>&1 &
 servers="$servers $!"

@@ -19,7 +19,7 @@ fi
 
 rm -rf "$run/site" && mkdir -p "$run/site/Areas/WW" "$run/site/Logs" "$run/site/Scripts/lib" "$run/mail" "$run/nginx-tmp"
 cp -r stubs/Sage300Web/site/. "$run/site/"
-cp -r 008_LansaTraWWWeb/src/Areas/WW/Views 008_LansaTraWWWeb/src/Areas/WW/Scripts "$run/site/Areas/WW/"
+cp -r src/LansaTra.WW.Web/Areas/WW/Views src/LansaTra.WW.Web/Areas/WW/Scripts "$run/site/Areas/WW/"
 cp -r stubs/Sage300Web/bin/Debug/net48 "$run/site/bin"
 lib=stubs/Sage300Web/node_modules
 cp $lib/jquery/dist/jquery.min.js $lib/knockout/build/output/knockout-latest.js \
@@ -30,7 +30,7 @@ cp $lib/jquery/dist/jquery.min.js $lib/knockout/build/output/knockout-latest.js 
 export SAGE300_SHARED_DATA=$run/data MONO_IOMAP=all LD_LIBRARY_PATH="$run/site/bin"
 export WW_APPROVAL_DATABASE="Data Source=127.0.0.1,14330;Initial Catalog=WWAPPROVAL;User ID=ww;Password=sample"
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServerStandIn.dll --port 14330 --data "$run/sqlserver" \
-  --schema 011_LansaTra/src/Database/ApprovalDatabase.sql > "$run/sqlserver.log" 2>&1 &
+  --schema src/LansaTra.WW.BusinessRepository/Database/ApprovalDatabase.sql > "$run/sqlserver.log" 2>&1 &
 echo $! > "$run/pids"
 dotnet stubs/Smtp/bin/Debug/net10.0/SmtpStandIn.dll --port 2525 --mail "$run/mail" > "$run/smtp.log" 2>&1 &
 echo $! >> "$run/pids"

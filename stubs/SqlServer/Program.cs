@@ -3,7 +3,7 @@
  * (--data folder, <database>.sqlite) and creates a new database from the module's T-SQL schema
  * (--schema file). It runs the T-SQL the module sends, translating only what SQLite lacks, and
  * answers each column with the type of its declaration.
- *   dotnet SqlServerStandIn.dll --port 14330 --data run/sqlserver --schema 011_LansaTra/src/Database/ApprovalDatabase.sql
+ *   dotnet SqlServerStandIn.dll --port 14330 --data run/sqlserver --schema src/LansaTra.WW.BusinessRepository/Database/ApprovalDatabase.sql
  */
 using System;
 using System.Collections.Generic;
