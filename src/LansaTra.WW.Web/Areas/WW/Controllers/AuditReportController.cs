@@ -65,8 +65,7 @@ namespace LansaTra.WW.Web.Areas.WW.Controllers
             }
             catch (BusinessException bex)
             {
-                var model1 = BuildErrorModelBase(CommonResx.GetFailedMessage, bex, nameof(GenerateReport));
-                return JsonNet(model1);
+                return JsonNet(BuildErrorModelBase(CommonResx.GetFailedMessage, bex, nameof(GenerateReport)));
             }
         }
 
@@ -78,8 +77,7 @@ namespace LansaTra.WW.Web.Areas.WW.Controllers
             }
             catch (BusinessException bex)
             {
-                var model1 = BuildErrorModelBase(CommonResx.GetFailedMessage, bex, nameof(SaveUserPreferences));
-                return JsonNet(model1);
+                return JsonNet(BuildErrorModelBase(CommonResx.GetFailedMessage, bex, nameof(SaveUserPreferences)));
             }
         }
 
@@ -91,8 +89,7 @@ namespace LansaTra.WW.Web.Areas.WW.Controllers
             }
             catch (BusinessException bex)
             {
-                var model1 = BuildErrorModelBase(CommonResx.GetFailedMessage, bex, nameof(ClearUserPreferences));
-                return JsonNet(model1);
+                return JsonNet(BuildErrorModelBase(CommonResx.GetFailedMessage, bex, nameof(ClearUserPreferences)));
             }
         }
     }
